@@ -1,0 +1,9 @@
+/// <summary>
+/// Empty class with no state or behaviour.
+/// </summary>
+internal class UnusedHolder
+{
+    public UnusedHolder()
+    {
+    }
+}
