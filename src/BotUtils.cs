@@ -40,7 +40,7 @@ public class BotUtils
             sCard = sortedCards[i];
             // A pair only starts from two cards of equal rank. Any other card restarts the search
             // from that card.
-            if (sCard.getRank() == tempRank && sCard.getRank() != Tlmn.Rank.TWO)
+            if (sCard.getRank() == tempRank && sCard.getRank() != Tlmn.Card.DEUCE)
             {
                 highest.Add(sCard);
             }
@@ -63,7 +63,7 @@ public class BotUtils
                     sCard = sortedCards[j];
                     // Cards of any other rank are skipped rather than ending the scan, so a later
                     // matching pair can still be found.
-                    if (sCard.getRank() != tempRank || sCard.getRank() == Tlmn.Rank.TWO)
+                    if (sCard.getRank() != tempRank || sCard.getRank() == Tlmn.Card.DEUCE)
                     {
                         continue;
                     }
@@ -147,7 +147,7 @@ public class BotUtils
                 
                 card = sortedCards[j];
                 // A deuce never extends a run.
-                if (card.getRank() != Tlmn.Rank.TWO && card.getRank() == tempRank + 1)
+                if (card.getRank() != Tlmn.Card.DEUCE && card.getRank() == tempRank + 1)
                 {
                     lResult.Add(card);
                     tempRank = card.getRank();
@@ -206,7 +206,7 @@ public class BotUtils
             for (int j = (i + 1); j < totalCard; j++)
             {
                 card = sortedCards[j];
-                if (card.getRank() != Tlmn.Rank.TWO && card.getRank() == tempRank + 1)
+                if (card.getRank() != Tlmn.Card.DEUCE && card.getRank() == tempRank + 1)
                 {
                     lResult.Add(card);
                     tempRank = card.getRank();
@@ -275,7 +275,7 @@ public class BotUtils
         {
             sCard = sortedCards[i];
 
-            if (totalCard > 5 && sCard.getRank() == Tlmn.Rank.TWO && isDeuce == false  && aggression < 150)
+            if (totalCard > 5 && sCard.getRank() == Tlmn.Card.DEUCE && isDeuce == false  && aggression < 150)
             {
                 highest.Clear();
                 tempRank = sCard.getRank();
@@ -317,7 +317,7 @@ public class BotUtils
     {
         foreach (Card c in list)
         {
-            if (c.getRank() == Rank.THREE && c.getSuit() == Suit.SPADES)
+            if (c.getRank() == Card.THREE && c.getSuit() == Card.SPADES)
             {
                 return c;
             }
@@ -382,7 +382,7 @@ public class BotUtils
         int totalPunish = 0;
         foreach (Card c in sortedCardsLoser)
         {
-            if (c.getRank() == Rank.TWO)
+            if (c.getRank() == Card.DEUCE)
             {
                 if (isBlack(c))
                 {
@@ -422,7 +422,7 @@ public class BotUtils
             sCard = sortedCards[i];
             // Deuces never count toward a set, and passing -1 as rankTarget lets every other rank
             // count.
-            if (sCard.getRank() == tempRank && tempRank >= rankTarget && sCard.getRank() != Tlmn.Rank.TWO)
+            if (sCard.getRank() == tempRank && tempRank >= rankTarget && sCard.getRank() != Tlmn.Card.DEUCE)
             {
                 highest.Add(sCard);
                 // The count rises only when the set reaches exactly totalOfKind. For example, with
@@ -444,7 +444,7 @@ public class BotUtils
 
     public static bool isBlack(Card card)
     {
-        if (card.getSuit() == Suit.CLUBES || card.getSuit() == Suit.SPADES)
+        if (card.getSuit() == Card.CLUBS || card.getSuit() == Card.SPADES)
         {
             return true;
         }
@@ -463,7 +463,7 @@ public class BotUtils
         int totalCard = sortedCards.Count;
         for (int i = 0; i < totalCard; i++)
         {
-            if (sortedCards[i].getRank() == Tlmn.Rank.TWO)
+            if (sortedCards[i].getRank() == Tlmn.Card.DEUCE)
             {
                 step++;
                 // Every deuce after the first counts two.
@@ -645,7 +645,7 @@ public class BotUtils
                     if (card.getRank() > rankTarget || (card.getRank() == rankTarget && card.getSuit() > suitTarget))
                     {
                         hightest.Add(card);
-                        if (card.getRank() == Rank.TWO)
+                        if (card.getRank() == Card.DEUCE)
                         {
                             // A deuce is kept only if chekKillDeuce allows it, or for seat 0 while
                             // its hand is below a random size of 8 to 12.
@@ -703,7 +703,7 @@ public class BotUtils
                 if (card.getRank() > rankTarget || (card.getRank() == rankTarget && card.getSuit() > suitTarget))
                 {
                     hightest.Add(card);
-                    if (card.getRank() == Tlmn.Rank.TWO)
+                    if (card.getRank() == Tlmn.Card.DEUCE)
                     {
                         if (BotUtils.chekKillDeuce(sortedCards, rankTarget, suitTarget, aggression, countCard))
                         {

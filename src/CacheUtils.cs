@@ -62,7 +62,7 @@ public class CacheUtils
 		}
 	}
 	
-	public static void saveScore(Player[] list){
+	public static void saveScore(params Player[] list){
 		if(list == null || list.Length < 1)
 			return;
 		foreach(Player p in list){
@@ -114,6 +114,8 @@ public class CacheUtils
 			
 			if(evalue !=null){
 				PlayerPrefs.SetString(EVALUE,evalue.toCacheString()); // format: type,card-card...
+			}else{
+				PlayerPrefs.DeleteKey(EVALUE);	// an empty pot must not bring back an older one
 			}
 			
 			if(hasFocusPlayer != null)

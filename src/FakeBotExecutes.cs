@@ -201,7 +201,7 @@ public class FakeBotExecutes
         for (int i = 1; i < totalCard; i++)
         {
             sCard = sortedCards[i];
-            if (sCard.getRank() == tempRank && sCard.getRank() != Tlmn.Rank.TWO)
+            if (sCard.getRank() == tempRank && sCard.getRank() != Tlmn.Card.DEUCE)
             {
                 highest.Add(sCard);
                 if (highest.Count == totalOfKind)
@@ -241,7 +241,7 @@ public class FakeBotExecutes
             for (int j = (i + 1); j < totalCard; j++)
             {
                 card = sortedCards[j];
-                if (card.getRank() != Tlmn.Rank.TWO && card.getRank() == tempRank + 1)
+                if (card.getRank() != Tlmn.Card.DEUCE && card.getRank() == tempRank + 1)
                 {
                     lResult.Add(card);
                     tempRank = card.getRank();

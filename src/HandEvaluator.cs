@@ -54,7 +54,7 @@ public class HandEvaluator {
 		}
 		
 		/// Case 3: pre đánh heo đơn, player đôi thông or tứ quý.
-		if(typePre == HandValueType.HIGH_CARD && cardPre.getRank() == Card.TWO){
+		if(typePre == HandValueType.HIGH_CARD && cardPre.getRank() == Card.DEUCE){
 			if(typePlayer == HandValueType.STRAIGHT_TWO_PAIR || typePlayer == HandValueType.FOUR_OF_A_KIND){
 				return true;	// TH 1 heo
 			}
@@ -62,7 +62,7 @@ public class HandEvaluator {
 		
 		
 		/// Case 4: pre đánh đôi heo, player 4 đôi thông or tứ quý.
-		if(typePre == HandValueType.ONE_PAIR && cardPre.getRank() == Card.TWO){
+		if(typePre == HandValueType.ONE_PAIR && cardPre.getRank() == Card.DEUCE){
 			// Only four consecutive pairs (8 cards) or four of a kind may beat a pair of twos.
 			if((typePlayer == HandValueType.STRAIGHT_TWO_PAIR && plCount == 8) || typePlayer == HandValueType.FOUR_OF_A_KIND){
 				return true;	// TH đôi heo
@@ -104,7 +104,7 @@ public class HandEvaluator {
 
 		
 		/// Chặt bottom đơn heo
-		if(typePre == HandValueType.HIGH_CARD && cardPre.getRank() == Card.TWO){
+		if(typePre == HandValueType.HIGH_CARD && cardPre.getRank() == Card.DEUCE){
 			if(typePlayer == HandValueType.STRAIGHT_TWO_PAIR || typePlayer == HandValueType.FOUR_OF_A_KIND){
 				if(oldPlayer.getCardList().Count > 0){
 					actor.KillDeuce(cardPre.getSuit());
@@ -115,7 +115,7 @@ public class HandEvaluator {
 		
 		
 		/// Chặt bottom đôi heo
-		if(typePre == HandValueType.ONE_PAIR && cardPre.getRank() == Card.TWO){
+		if(typePre == HandValueType.ONE_PAIR && cardPre.getRank() == Card.DEUCE){
 			if((typePlayer == HandValueType.STRAIGHT_TWO_PAIR && plCount == 8) || typePlayer == HandValueType.FOUR_OF_A_KIND){
 				if(oldPlayer.getCardList().Count > 0){
 					actor.KillPairDeuce();
@@ -237,14 +237,15 @@ public class HandEvaluator {
 			previousValue = sortedCards[i].getRank();
 			for(int k = i + 1; k < targetCount; k++){
 				card = sortedCards[k];
-				if(card.getRank() != Card.TWO && card.getRank() == previousValue + 1){
+				if(card.getRank() != Card.DEUCE && card.getRank() == previousValue + 1){
 					straight.Add(card);
 					previousValue = card.getRank();
 				}else{
 					if(card.getRank() == previousValue){
 						continue;
 					}
-					straight.Clear();
+					// The run ends here; it counts if it already holds three cards, so a 3-to-ace
+					// straight beside a two still wins at once.
 					break;
 				}
 			}
@@ -297,7 +298,7 @@ public class HandEvaluator {
 						break;
 					
 					pairCount = 0;
-					if(card.getRank() != Card.TWO && card.getRank() - previousRank == 1){
+					if(card.getRank() != Card.DEUCE && card.getRank() - previousRank == 1){
 						pairCount ++;
 						previousRank = card.getRank();
 						
@@ -333,7 +334,7 @@ public class HandEvaluator {
 					
 					
 						pairCount = 0;
-						if(card.getRank() != Card.TWO && card.getRank() - previousRank == 1 && twoPairCount < 2 * totalPair){
+						if(card.getRank() != Card.DEUCE && card.getRank() - previousRank == 1 && twoPairCount < 2 * totalPair){
 							pairCount ++;
 							previousRank = card.getRank();
 							twoPair.Add(card);
@@ -379,7 +380,7 @@ public class HandEvaluator {
 		result = findFourOfKind(sortedCards);
 		
 		if(result.Count == 4){
-			if(result[0].getRank() == Card.TWO || result[0].getRank() == Card.THREE){
+			if(result[0].getRank() == Card.DEUCE || result[0].getRank() == Card.THREE){
 				return result;
 			}
 		}
@@ -433,6 +434,7 @@ public class HandEvaluator {
 		Card card = sortedCards[0];
 		int previousRank = card.getRank();
 		List<Card> pair = new List<Card>();
+		pair.Add(card);	// the lowest card can start a pair too
 		for(int i = 1; i < targetCount; i++){
 			card = sortedCards[i];
 			if(card.getRank() == previousRank){

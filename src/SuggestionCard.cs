@@ -23,7 +23,7 @@ public class SuggestionCard
 		int cardSuit = cardWin.getSuit();	// card chất 1k
 		
 		/// Trường hợp sên heo trở lên
-		if(type == HandValueType.HIGH_CARD && cardNum == Card.TWO){
+		if(type == HandValueType.HIGH_CARD && cardNum == Card.DEUCE){
 			list = findStraightTwoPair(sortedCards,cardSelected, -1,-1,3); 	// tim 3 doi thong
 			if(list.Count == 0){ /// tim tu quy
 				list = getOnOfKind(sortedCards,cardSelected, -1, -1, 4);
@@ -37,7 +37,7 @@ public class SuggestionCard
 			
 			if(list.Count == 0){
 				/// doi heo: tìm 4 đôi thông 
-				if(cardNum == Card.TWO){
+				if(cardNum == Card.DEUCE){
 					
 					list = findStraightTwoPair(sortedCards, cardSelected, -1,-1,4); 	// tim 4 doi thong
 					if(list.Count == 0){ /// tim tu quy
@@ -101,7 +101,7 @@ public class SuggestionCard
 		list.Add(card);
 		for(int i = 1; i < totalCards; i++){
 			card = sortedCards[i];
-			if(card.getRank() == previousValue && card.getRank() != Card.TWO){
+			if(card.getRank() == previousValue && card.getRank() != Card.DEUCE){
 				list.Add(card);
 			}else{
 				list.Clear();
@@ -116,7 +116,7 @@ public class SuggestionCard
 				for(int k = i + 1; k < totalCards; k++){	// tim 2 la sau
 					card = sortedCards[k];
 				
-					if(card.getRank() == previousValue && card.getRank() != Card.TWO){
+					if(card.getRank() == previousValue && card.getRank() != Card.DEUCE){
 					
 						futureList.Add(card);
 						if(futureList.Count == 2){
@@ -186,7 +186,7 @@ public class SuggestionCard
 				
 				card = sortedCards[k];
 				
-				if(card.getRank() != Card.TWO && card.getRank() == previousValue + 1){
+				if(card.getRank() != Card.DEUCE && card.getRank() == previousValue + 1){
 					straight.Add(card);
 					previousValue = card.getRank();
 				}else if(card.getRank() == previousValue){
@@ -265,7 +265,7 @@ public class SuggestionCard
 	
 	public static Card getThreeSpade(List<Card> list){
 		foreach(Card card in list){
-			if(card.getRank() == Card.THREE && card.getSuit() == Card.SPADE){
+			if(card.getRank() == Card.THREE && card.getSuit() == Card.SPADES){
 				return card;
 			}
 		}

@@ -118,13 +118,14 @@ public class Table : BaseTable
             CacheUtils.deleteScore(activePlayer);
         }
 
+        BaseTable.listPlayer.Clear();
         for (int i = 0; i < activePlayer.Length; i++)
         {
             // The id doubles as the index into ListScore in updateScoreBoard, so it must match
             // seat order.
             activePlayer[i].id = i;
-            // listPlayer is static, so reloading the scene would add duplicates without this cap
-            // of four.
+            // listPlayer is static: it is cleared above so that it holds this scene's seats, not
+            // those of a table loaded before, and capped at four.
             if (BaseTable.listPlayer.Count < 4)
                    BaseTable.listPlayer.Add(activePlayer[i]);
 
@@ -272,11 +273,11 @@ public class Table : BaseTable
             bool deuceArea = false;
             foreach (SimpleCard c in tempCard)
             {
-                if(c.getRank() == Rank.deuce)
+                if(c.getRank() == Card.DEUCE)
                 {
                     return actor.genarateCardList(evalueResult, hasFocusPlayer);
                 }
-                if(c.getRank() >= Rank.king && !deuceArea)
+                if(c.getRank() >= Card.KING && !deuceArea)
                 {
                     deuceArea = true;
                     if(UnityEngine.Random.value < 50f / 100f)
@@ -305,7 +306,7 @@ public class Table : BaseTable
 		// Throws on an empty list; callers pass only a non-empty play.
 		Card p = cardList[size - 1];
 		int type = e.getHandValueType();
-		if(type == 0 && p.getRank() == Rank.deuce)
+		if(type == 0 && p.getRank() == Card.DEUCE)
 		{
 			BaseTable.isDeuce = true;
 		}
@@ -512,13 +513,14 @@ public class Table : BaseTable
             BaseTable.is3Sttaight = false;
         }
 
+        // True when the actor acts now: it has not passed, or a bomb lifts its pass.
+        Boolean flagPass = !actor.IsPassTurn;
         if(actor.IsPassTurn)
         {
-            Boolean flagPass = false;
             if (evalueResult != null)
             {
-                if ((evalueResult.getHandValueType() == 0 && evalueResult.getSimpleCards()[0].getRank() == Rank.deuce)
-                    || (evalueResult.getHandValueType() == 1 && evalueResult.getSimpleCards()[0].getRank() == Rank.deuce)
+                if ((evalueResult.getHandValueType() == 0 && evalueResult.getSimpleCards()[0].getRank() == Card.DEUCE)
+                    || (evalueResult.getHandValueType() == 1 && evalueResult.getSimpleCards()[0].getRank() == Card.DEUCE)
                     || evalueResult.getHandValueType() == 5)
                 {
                     //for deuce 
@@ -529,6 +531,7 @@ public class Table : BaseTable
                     List<Card> list = BotUtils.findStraightTwoPair(cardsList, evalueResult.getSimpleCards()[0].getRank(), evalueResult.getSimpleCards()[0].getSuit(), 4, 500);
                     if (list.Count > 0) { // có tứ quý hoặc thông đôi -> ko pass
                         flagPass = true;
+                        actor.IsPassTurn = false;
                     }
                 }
             }
@@ -536,7 +539,8 @@ public class Table : BaseTable
             {
                 this.rotateActor();
             }
-        }else
+        }
+        if (flagPass)
         {
 
                 
