@@ -103,13 +103,21 @@ public abstract class HostTest : PrefsTest
         PlayerPrefs.SetString("p1-actor-name", actor);
         PlayerPrefs.SetInt("p1-pos", actorPosition);
         PlayerPrefs.SetString("p1-focus-name", focus);
+        PlayedBefore();
+    }
+
+    /// <summary>A game was played before the program started: the menu opens anew.</summary>
+    protected static void PlayedBefore()
+    {
         CacheUtils.plusTotalPlayed();
+        Engine.LoadScene("MainMenu");
     }
 
     protected static void UntilMyTurn()
     {
         for (int i = 0; i < 240 && !Host.PersonCanAct(); i++) Host.Execute("wait 0.5");
         Assert.True(Host.PersonCanAct());
+        Host.Execute("wait 2");   // as the host lets the deal's sorting settle
     }
 
     protected static List<Card> Hand(int seat)
