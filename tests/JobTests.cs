@@ -275,6 +275,19 @@ public class TableJobTests : HostTest
     }
 
     [Fact]
+    public void Job18_ALeadingBotCanHaveTheBotsHandsDealtAnew()
+    {
+        Preset("Jd", "5s,9s,9c", "4c,6c,8h", "7d,Td,Kh");
+        Run("new");
+        List<Card> pool = Host.seats.Skip(1).SelectMany(p => p.getCardList()).ToList();
+        List<Card> play = FakeBotExecutes.randomHighCard(Host.seats[1].getCardList().Take(2).ToList(), false, Host.seats[1]);
+        Assert.Equal("9s,9c", Make.Text(play));
+        Assert.Subset(new HashSet<Card>(Host.seats[1].getCardList()), new HashSet<Card>(play));
+        Assert.All(Host.seats.Skip(1), p => Assert.Equal(3, p.getCardList().Count));
+        Assert.Equal(new HashSet<Card>(pool), new HashSet<Card>(Host.seats.Skip(1).SelectMany(p => p.getCardList())));
+    }
+
+    [Fact]
     public void Job19_EscapeSavesTheGameAndTheMenuShowsResume()
     {
         Run("new");
