@@ -98,13 +98,13 @@ public class TableJobTests : HostTest
         Assert.Contains("Score board:", Run("new"));
         while (Hand(3).Count < 13) Run("wait 0.05");
         Assert.All(Host.seats, seat => Assert.Equal(13, Hand(seat.id).Count));
+        string screen = Host.Screen();   // read before an instant win, if any, shows every hand
+        Assert.DoesNotContain("[back]", Line(screen, "You"));
+        Assert.All(new[] { 1, 2, 3 }, s => Assert.Matches("^Bot " + s + "[^:]*: \\[back\\](, \\[back\\])*$", Line(screen, "Bot " + s)));
         Run("wait 2");
         List<Card> mine = Hand(0);
         Assert.Equal(mine.OrderBy(c => c.hashCode()), mine);
-        string screen = Host.Screen();
-        Assert.DoesNotContain("[back]", Line(screen, "You"));
-        Assert.DoesNotContain("Score board:", screen);
-        Assert.All(new[] { 1, 2, 3 }, s => Assert.Matches("^Bot " + s + "[^:]*: \\[back\\](, \\[back\\])*$", Line(screen, "Bot " + s)));
+        Assert.DoesNotContain("Score board:", Host.Screen());
     }
 
     [Fact]
@@ -270,7 +270,7 @@ public class TableJobTests : HostTest
         Preset("Jd", "4d", "", "3s");
         Run("resume");
         Assert.Equal(0.4f, BaseTable.tlCheat);
-        Assert.True(Host.seats[2].getCardList().Count >= 4);
+        Assert.NotEmpty(Host.seats[2].getCardList());   // no preset of its own: the cards are a FakeCards hand
         Assert.Single(Host.seats[0].getCardList());
     }
 
