@@ -146,7 +146,7 @@ public class TableJobTests : HostTest
         Run("resume");
         UntilMyTurn();
         string screen = Run("tap 2", "play");
-        Assert.Equal("You [turn]: 1:3d card-bich, 2:9o card-ro, 3:Ko card_K_o", Line(screen, "You"));
+        Assert.Equal("You [turn]: 1:3d card-bich, 2:9o card-ro, 3:Ko card_K_o card-co-b", Line(screen, "You"));
         Assert.Equal("Pot: 8d card-bich, 8d card-tep", Line(screen, "Pot:"));
         Assert.StartsWith("Earlier plays (grey): 7d card-bich, 7d card-tep", Line(screen, "Earlier"));
     }
@@ -213,7 +213,6 @@ public class TableJobTests : HostTest
     [Fact]
     public void Job16_FinishingScoresInOrderAndFinishHurriesTheBots()
     {
-        SPConstant.BotThingkingTime = 20;
         SavedGame("0,Ann,False,2h@1,Bob,False,3s-5s@2,Cat,False,4c-6c@3,Dan,False,7d-9d", null, "Ann", 0, "Ann");
         Preset("Jd", "4d", "", "");
         Run("resume");
@@ -221,7 +220,11 @@ public class TableJobTests : HostTest
         string screen = Run("tap 1", "play");
         Assert.Equal(3, Host.seats[0].score);
         Assert.Contains("[Finish]", screen);
-        Assert.DoesNotContain("[Finish]", Run("finish"));
+        double clicked = Engine.time;
+        screen = Run("finish");
+        Assert.DoesNotContain("[Finish]", screen);
+        Assert.Contains("Game End", screen);
+        Assert.True(Engine.time - clicked < 6, "the bots were not hurried: " + (Engine.time - clicked));   // 11.5 s at their thinking time
         Run("wait 30");
         Assert.Equal(new[] { 0, 1, 2 }, Host.seats.Skip(1).Select(p => p.score).OrderBy(s => s));
     }
@@ -234,7 +237,13 @@ public class TableJobTests : HostTest
         Run("resume");
         UntilMyTurn();
         int played = CacheUtils.getPlayed();
-        Run("tap 1", "play");
+        string screen = Run("tap 1", "play");
+        Assert.Equal("Bot 1: 9d card-bich, 2o card-co", Line(screen, "Bot 1"));
+        Assert.Contains("Game End\nButtons:", screen);
+        Assert.Contains("Score board:\n  You (Ann): 1\n", screen);
+        Run("wait 10");
+        Assert.Contains("You: +1\nGame End\n", output.ToString());
+        Assert.Contains("You: +2\nBot 1: -2\n", output.ToString());
         Assert.Equal(1 + 2, Host.seats[0].score);
         Assert.Equal(-2, Host.seats[1].score);
         Assert.Equal(3, PlayerPrefs.GetInt("You"));
