@@ -253,9 +253,9 @@ public class BaseTable : MonoBehaviour {
 			player.lockCards(true);
 		}
 		
-		// Range's int upper bound is exclusive, so this picks seat 0, 1 or 2.
+		// Range's int upper bound is exclusive, so this picks any seat.
 		if (actor == null || playerIsTheFirst) {
-			actorPosition = UnityEngine.Random.Range (0, 3);
+			actorPosition = UnityEngine.Random.Range (0, activePlayer.Length);
 			actor = activePlayer[actorPosition];
 		}
 		totalActives = hasTurnPlayers.Count;

@@ -423,7 +423,7 @@ public class BotExecutes : BotUtils {
                 }
                 return fourPairs;
             }
-            List<Card> fourOfKindList = BotUtils.getOnOfKind(sortedCards, simpleCards[0].getRank(), simpleCards[0].getSuit(), 4, aggression, false);
+            List<Card> fourOfKindList = BotUtils.getOnOfKind(sortedCards, -1, -1, 4, aggression, false);
             if (fourOfKindList.Count > 0) {
                 if (oldPlayer && oldPlayer.getCardList().Count > 0) {
                     actor.KillPairDeuce();

@@ -217,9 +217,7 @@ public class BotUtils
                 }
                 else
                 {
-                    // A gap in rank discards the run built so far, so only runs that reach the end
-                    // of the hand without a gap survive.
-                    lResult.Clear();
+                    // A gap in rank ends the run built so far.
                     break;
                 }
             }
@@ -467,7 +465,7 @@ public class BotUtils
             {
                 step++;
                 // Every deuce after the first counts two.
-                if (step > 1)
+                if (i > 0 && sortedCards[i - 1].getRank() == Tlmn.Card.DEUCE)
                 {
                     step++;
                 }
@@ -555,8 +553,8 @@ public class BotUtils
         int totalCardRemaining;
         do
         {
-            // The actor's own seat counts as empty. If every other player is out, the loop ends on
-            // the actor's seat with a count of zero.
+            // The actor's own seat counts as empty. If every other player is out, the loop stops
+            // when it comes back to the actor's seat, with a count of zero.
             if (actor.id == BaseTable.listPlayer[idNextPlayer].id)
             {
                 totalCardRemaining = 0;
@@ -574,7 +572,7 @@ public class BotUtils
             {
                 idNextPlayer = 0;
             }
-        } while (totalCardRemaining == 0);
+        } while (totalCardRemaining == 0 && idNextPlayer != idPlayer);
 
         if (totalCardRemaining <= 2)
         {

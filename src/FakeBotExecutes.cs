@@ -78,8 +78,9 @@ public class FakeBotExecutes
             dataList = getCardFake(new List<Tlmn.Card>(botsCardList), totalReqCard, true);
         }
         
-        // findStraight can return a run longer than requested, and such a result is not used.
-        if (dataList != null && dataList.Count <= totalReqCard)
+        // findStraight can return a run longer than requested, and such a result is not used
+        // unless a four of a kind was asked for.
+        if (dataList != null && (forceFourOfKind || dataList.Count <= totalReqCard))
         {
             foreach (Tlmn.Card cardTmp in dataList)
             {
@@ -103,7 +104,7 @@ public class FakeBotExecutes
 
             for(int i = 0; i < totalNeed; i++)
             { 
-               int rand = Random.Range(0, listCopy.Count - 1);
+               int rand = Random.Range(0, listCopy.Count);
                oneCardList.Add( listCopy[rand]);
                listCopy.RemoveAt(rand);
             }
@@ -140,7 +141,7 @@ public class FakeBotExecutes
                     oneCardList = new List<Tlmn.Card>();
                     for (int i = 0; i < totalNeed; i++)
                     {
-                        int rand = Random.Range(0, listCopy.Count - 1);
+                        int rand = Random.Range(0, listCopy.Count);
                         oneCardList.Add(listCopy[rand]);
                         listCopy.RemoveAt(rand);
                     }
@@ -185,8 +186,6 @@ public class FakeBotExecutes
 
     /// <summary>
     /// Returns the first set of totalOfKind equal cards, ignoring deuces, or null if there is none.
-    /// The first card is never added to the set, so a set that starts at index 0 needs one more
-    /// matching card.
     /// </summary>
     protected static List<Tlmn.Card> getOnOfKind(List<Tlmn.Card> sortedCards, int totalOfKind)
     {
@@ -196,24 +195,24 @@ public class FakeBotExecutes
         {
             return highest;
         }
-        Tlmn.Card sCard = sortedCards[0];
-        int tempRank = sCard.getRank();
-        for (int i = 1; i < totalCard; i++)
+        Tlmn.Card sCard;
+        int tempRank = -1;
+        for (int i = 0; i < totalCard; i++)
         {
             sCard = sortedCards[i];
             if (sCard.getRank() == tempRank && sCard.getRank() != Tlmn.Card.DEUCE)
             {
                 highest.Add(sCard);
-                if (highest.Count == totalOfKind)
-                {
-                    return highest;
-                }
             }
             else
             {
                 highest.Clear();
                 highest.Add(sCard);
                 tempRank = sCard.getRank();
+            }
+            if (highest.Count == totalOfKind)
+            {
+                return highest;
             }
         }
         return null;

@@ -65,7 +65,7 @@ public class FakeCards
         }
 
         List<Tlmn.Card> listCards = new List<Tlmn.Card>();
-        string randCardStr = cardListAll[Random.Range(0, cardListAll.Count - 1)];
+        string randCardStr = cardListAll[Random.Range(0, cardListAll.Count)];
         // A null _str also passes this test, and then the empty check below returns an empty list.
         if(_str != string.Empty)
         {

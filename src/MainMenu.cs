@@ -5,6 +5,7 @@ using GoogleMobileAds;
 using GoogleMobileAds.Api;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 public class MainMenu : MonoBehaviour
 {
 
@@ -263,39 +264,39 @@ public class MainMenu : MonoBehaviour
 
     public static float timeShowBanner()
     {
-        // float.Parse throws on a non-numeric stored value and reads the string with the current
-        // culture's number format. Among these getters, only timeResetCycle trims whitespace
-        // first.
-        return float.Parse(PlayerPrefs.GetString(TIME_SHOW_BANNER, "70"));
+        // float.Parse throws on a non-numeric stored value and reads the string with a dot as the
+        // decimal separator, whatever the device's locale. Among these getters, only
+        // timeResetCycle trims whitespace first.
+        return float.Parse(PlayerPrefs.GetString(TIME_SHOW_BANNER, "70"), CultureInfo.InvariantCulture);
     }
     public static float timeGameOver()
     {
-        return float.Parse(PlayerPrefs.GetString(TIME_GAME_OVER, "3.1"));
+        return float.Parse(PlayerPrefs.GetString(TIME_GAME_OVER, "3.1"), CultureInfo.InvariantCulture);
     }
     public static float timeFault()
     {
-        return float.Parse(PlayerPrefs.GetString(TIME_FAULT, "2.1"));
+        return float.Parse(PlayerPrefs.GetString(TIME_FAULT, "2.1"), CultureInfo.InvariantCulture);
     }
 
     public static float timeResetCycle()
     {
 
-        return float.Parse(PlayerPrefs.GetString(TIME_RESET_CYCLE, "1.1").Trim());
+        return float.Parse(PlayerPrefs.GetString(TIME_RESET_CYCLE, "1.1").Trim(), CultureInfo.InvariantCulture);
     }
 
     public static float timeWin()
     {
-        return float.Parse(PlayerPrefs.GetString(TIME_WIN, "2.1"));
+        return float.Parse(PlayerPrefs.GetString(TIME_WIN, "2.1"), CultureInfo.InvariantCulture);
     }
 
     public static float timeBonus()
     {
-        return float.Parse(PlayerPrefs.GetString(TIME_BONUS, "2.1"));
+        return float.Parse(PlayerPrefs.GetString(TIME_BONUS, "2.1"), CultureInfo.InvariantCulture);
     }
 
     public static float timeHideBanner()
     {
-        return float.Parse(PlayerPrefs.GetString(TIME_HIDE_BANNER, "10"));
+        return float.Parse(PlayerPrefs.GetString(TIME_HIDE_BANNER, "10"), CultureInfo.InvariantCulture);
     }
     public void resume()
     {

@@ -39,6 +39,7 @@ public class Player : MonoBehaviour
 	public string tempScore = "+0";
 	
 	bool isLockWinLabel;
+	Color bonusColor;
 	void Awake ()
 	{
 		grid = transform.GetChild(0).GetComponent<UIGrid>();
@@ -49,6 +50,7 @@ public class Player : MonoBehaviour
 		grid.onReposition = OnReposition;
 		
 		winLabel.enabled = false;
+		bonusColor = winLabel.color;	// the label's own colour, which win and fault change
 		
 		updateGrid();
 	}
@@ -294,6 +296,7 @@ public class Player : MonoBehaviour
 		// waiting coroutine would show its value over this one.
 		isLockWinLabel = true;
 		winLabel.enabled = true;	
+		winLabel.color = bonusColor;
 		winLabel.text = "+"+plus;
 
 		

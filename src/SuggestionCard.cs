@@ -72,7 +72,7 @@ public class SuggestionCard
 			
 			// Only three consecutive pairs may also be beaten by four of a kind.
 			if(list.Count == 0 && evalueResult.getSimpleCards().Length /2 == 3){			
-				list = getOnOfKind(sortedCards, cardSelected, cardNum, cardSuit, 4); 	/// tim tu quy
+				list = getOnOfKind(sortedCards, cardSelected, -1, -1, 4); 	/// tim tu quy
 			}
 		}
 		
@@ -191,7 +191,7 @@ public class SuggestionCard
 					previousValue = card.getRank();
 				}else if(card.getRank() == previousValue){
 					// 2c 2h
-					if(straight.Count == targetCount){
+					if(straight.Count == targetCount || card == cardSelected){
 						straight[straight.Count-1] = card;
 					}
 				}else{

@@ -679,8 +679,7 @@ public class Table : BaseTable
 			hasTurnPlayers[0].showAllCard();
 		}
 
-		// The loss streak resets only when the human finishes first; otherwise each finisher adds
-		// one.
+		// The loss streak resets when the human finishes first; otherwise each finisher adds one.
 		for(int index = 0; index < listWinner.Count; index++)
 		{
 			Player player = listWinner[index];
@@ -688,7 +687,7 @@ public class Table : BaseTable
 			{
 				this.totalLose = 0;
 			}
-			else
+			else if(listWinner[0].isBot)
 			{
 				this.totalLose ++;
 			}
@@ -789,9 +788,9 @@ public class Table : BaseTable
 
         if (!MainMenu.isDealCardNormal())
         {
-            // Deals in rounds, one card per player, using the first player's hand size as the
-            // count.
-            for (int j = 0; j < this.hasTurnPlayers[0].getCardList().Count; j++)
+            // Deals in rounds, one card per player, for up to 13 rounds, so every hand is dealt
+            // whatever the first player holds.
+            for (int j = 0; j < 13; j++)
             {
                 foreach (Player player in hasTurnPlayers)
                 {
@@ -922,7 +921,6 @@ public class Table : BaseTable
         // Instant wins are checked only on fresh deals, not on resume.
         if (!hasCardOnResume)
         {
-            bool isEndGame = false;
             //select for new game
             List<Player> playerList = new List<Player>(this.hasTurnPlayers);
             for (int i = 0; i < playerList.Count; i++)
@@ -941,7 +939,7 @@ public class Table : BaseTable
                     foreach (Card card in winList)
                     {
                         card.showCard(true);
-                        this.actor.removeCard(card, goToPotClip);
+                        player.removeCard(card, goToPotClip);
                         card.transform.localScale = Vector3.one;
                         potTempUIGrid.AddChild(card.transform);
 					    sortedCards.Remove(card);
@@ -1022,6 +1020,7 @@ public class Table : BaseTable
         cardToPlayList.Clear();
 		evalueResult = null;
 		isNextTurn = false;
+		isEndGame = false;
         hasTurnPlayers.Clear();
         this.deck.resetCard();
 

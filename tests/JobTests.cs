@@ -108,6 +108,19 @@ public class TableJobTests : HostTest
     }
 
     [Fact]
+    public void Job08_AnySeatCanLeadTheFirstGame()
+    {
+        HashSet<int> leaders = new HashSet<int>();
+        for (int i = 0; i < 60 && leaders.Count < 4; i++)
+        {
+            Run("new");
+            leaders.Add(Host.table.getActor().id);
+            Run("esc");
+        }
+        Assert.Equal(4, leaders.Count);
+    }
+
+    [Fact]
     public void Job09_InstantWinScoresAndStartsANewGame()
     {
         Preset("2s,2c,2d,2h,5s", "9s,9c,9d,9h,3c", "Ks", "Qs");
@@ -117,6 +130,16 @@ public class TableJobTests : HostTest
         Assert.Contains("End Game", Host.Screen());
         Run("wait 10");
         Assert.Equal(2, CacheUtils.getPlayed());
+    }
+
+    [Fact]
+    public void Job09_EscapeDuringAnInstantWinSavesNothing()
+    {
+        Preset("2s,2c,2d,2h,5s", "9s,9c,9d,9h,3c", "Ks", "Qs");
+        Run("new", "wait 3");
+        Assert.Contains("End Game", Host.Screen());
+        Run("esc");
+        Assert.Equal("", PlayerPrefs.GetString("p1-info"));
     }
 
     static void AnnToAnswerBobsPair()
@@ -294,6 +317,13 @@ public class TableJobTests : HostTest
         Assert.Subset(new HashSet<Card>(Host.seats[1].getCardList()), new HashSet<Card>(play));
         Assert.All(Host.seats.Skip(1), p => Assert.Equal(3, p.getCardList().Count));
         Assert.Equal(new HashSet<Card>(pool), new HashSet<Card>(Host.seats.Skip(1).SelectMany(p => p.getCardList())));
+
+        Run("esc");
+        Preset("Jd", "3s,9s,9c,Jh", "3c,6c,9h,Qd", "7d,9d,Kh,Ad");
+        Run("new");
+        Assert.Equal("3s,3c", Make.Text(FakeBotExecutes.randomHighCard(Host.seats[1].getCardList().Take(2).ToList(), false, Host.seats[1])));
+        Assert.Equal("9s,9c,9d,9h", Make.Text(FakeBotExecutes.randomHighCard(Host.seats[1].getCardList().Take(1).ToList(), true, Host.seats[1]).OrderBy(c => c.hashCode())));
+        Assert.Equal("9s,9c,9d,9h", Make.Text(Host.seats[1].getCardList().OrderBy(c => c.hashCode())));
     }
 
     [Fact]

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using GoogleMobileAds.Api;
 using Tlmn;
@@ -119,6 +120,23 @@ public class MenuSettingTests : PrefsTest
         Assert.Equal("https://play.google.com/store/apps/details?id=com.other.game", MainMenu.getUrlUpdate());
         PlayerPrefs.SetString("URL_ANDROID", "https://example.org/tlmn");
         Assert.Equal("https://example.org/tlmn", MainMenu.getUrlUpdate());
+    }
+
+    [Fact]
+    public void TimingSettingsReadDottedValuesInACommaLocale()
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            Assert.Equal(3.1f, MainMenu.timeGameOver());
+            PlayerPrefs.SetString("TIME_FAULT", "2.5");
+            Assert.Equal(2.5f, MainMenu.timeFault());
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 
     [Fact]

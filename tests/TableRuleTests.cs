@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using Tlmn;
 using UnityEngine;
 using Xunit;
@@ -19,6 +20,7 @@ public class TableRuleTests : HostTest
     [InlineData("3c,6s,6c,9d", "4s,4h", true)]
     [InlineData("3c,9d,Kd", "2h", false)]
     [InlineData("3c,6s,7c,9d", "5s,5h", false)]
+    [InlineData("3c,9s,9c,9d,9h", "2s,2h", true)]
     public void BotGetCardsLeadsOrBeatsThePotOrPasses(string hand, string pot, bool plays)
     {
         EvalueResult potPlay = Make.Play(pot);
@@ -31,6 +33,20 @@ public class TableRuleTests : HostTest
         {
             Assert.Empty(play);
         }
+    }
+
+    [Fact]
+    public void BotLeadsARunThatAHigherCardDoesNotJoin()
+    {
+        BaseTable.tlCheat = 0;   // no rigged lead
+        Assert.Equal("4s,5c,6d", Make.Text(BotExecutes.getCards("Bot 1", Make.Cards("4s,5c,6d,9h"), null, 0, Host.seats[0], Host.seats[1])));
+    }
+
+    [Fact]
+    public async Task CheckPlayerNextEndsWhenNoOtherSeatHoldsCards()
+    {
+        foreach (int seat in new[] { 0, 2, 3 }) Host.seats[seat].getCardList().Clear();
+        await Task.Run(() => BotUtils.checkPlayerNext(Host.seats[1])).WaitAsync(TimeSpan.FromSeconds(5));
     }
 
     [Fact]

@@ -71,14 +71,13 @@ namespace Tlmn {
 		public void goToPot(AudioClip goToPotClip) {
 			NGUITools.PlaySound (goToPotClip);
 			enableButon (false);
+			transform.parent = parentPot;
 			transform.localScale = Vector3.one;
 			transform.localPosition = Vector3.zero;	
 			front.pivot = UIWidget.Pivot.Bottom;
 			back.pivot = UIWidget.Pivot.Bottom;
 			front.transform.eulerAngles = new Vector3(0,0,0);
 			back.transform.eulerAngles = new Vector3(0,0,0);
-		
-			transform.parent = parentPot;
 		}
 		
 		private IEnumerator gotoPotS() {
