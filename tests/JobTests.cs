@@ -177,7 +177,7 @@ public class TableJobTests : HostTest
     [Fact]
     public void Job12_PassSkipsYouUntilTheRoundResetsAndALeaderCannotPass()
     {
-        SavedGame("0,Ann,False,3s-4c-Ah@1,Bob,False,9h-Jh@2,Cat,False,3c@3,Dan,False,3d", "0,5s", "Ann", 0, "Bob");
+        SavedGame("0,Ann,False,3s-4c-Ah@1,Bob,False,9h-Jh@2,Cat,False,3c@3,Dan,False,4d", "0,5s", "Ann", 0, "Bob");
         Run("resume");
         UntilMyTurn();
         string screen = Run("pass");
