@@ -34,7 +34,7 @@ public class BaseTable : MonoBehaviour {
 	protected List<Tlmn.Card> cardToPlayList = new List<Tlmn.Card>();
 	private int idFake = 4;
 	public static bool isDeuce = false;
-	public static bool is3Sttaight = false;
+	public static bool is3Straight = false;
 	public static bool is4Kind = false;
 	#region
 	private void addCardCheckFirst(Tlmn.Card card, Player player, Player firstWin, int j) {

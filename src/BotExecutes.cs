@@ -96,7 +96,7 @@ public class BotExecutes : BotUtils {
         } else if (handValueType == 4) {
             return BotUtils.findStraight(sortedCards, simpleCards, aggression);
         } else if (handValueType == 5) {
-            return BotExecutes.straighTwoPairExecute(sortedCards, simpleCards, aggression, actor, oldPlayer);
+            return BotExecutes.straightTwoPairExecute(sortedCards, simpleCards, aggression, actor, oldPlayer);
         }
         return new List<Card>();
     }
@@ -106,11 +106,11 @@ public class BotExecutes : BotUtils {
     /// of a kind, three pairs, straights, triples, pairs), so no single is taken out of a
     /// combination.
     /// </summary>
-    public static List<Card> RamdomOneCard(List<Card> sortedCards, int aggression, Player actor) {
+    public static List<Card> RandomOneCard(List<Card> sortedCards, int aggression, Player actor) {
         int cardCount = sortedCards.Count;
 
         // Untouched copy of the hand. The stripping below consumes sortedCards, so every fallback
-        // to RamdomMoreCar must use this copy.
+        // to RandomMoreCard must use this copy.
         List<Card> tempSortedCards = new List<Card>();
         foreach (Card c in sortedCards) {
             tempSortedCards.Add(c);
@@ -167,7 +167,7 @@ public class BotExecutes : BotUtils {
                 } else {
                     if (sortedCards.Count == 1) {
                         // A single leftover is kept back, and a combination is led instead.
-                        return RamdomMoreCar(tempSortedCards, aggression, actor);
+                        return RandomMoreCard(tempSortedCards, aggression, actor);
                     } else if (sortedCards.Count == 2) {
                         list.Add(sortedCards[1]);
                     }
@@ -175,15 +175,15 @@ public class BotExecutes : BotUtils {
             }
             // The single is only led when at least two leftovers are not rank 12. E.g. leftovers
             // {7, 12} give 2 - 1 = 1, so a combination is led instead.
-            if (sortedCards.Count - CountDeuCe(sortedCards) > 1) {
+            if (sortedCards.Count - CountDeuce(sortedCards) > 1) {
                 return list;
             }
-            return RamdomMoreCar(tempSortedCards, aggression, actor);
+            return RandomMoreCard(tempSortedCards, aggression, actor);
         }
-        return RamdomMoreCar(tempSortedCards, aggression, actor);
+        return RandomMoreCard(tempSortedCards, aggression, actor);
     }
 
-    public static int CountDeuCe(List<Card> sortedCards) {
+    public static int CountDeuce(List<Card> sortedCards) {
         int count = 0;
         for(int i=0;i<sortedCards.Count;i++)
         {
@@ -199,7 +199,7 @@ public class BotExecutes : BotUtils {
     /// or aggression is at least 150, otherwise it is stripped out and kept. cardCount is the size
     /// before removal, while sortedCards.Count shrinks as groups are stripped.
     /// </summary>
-    public static List<Card> RamdomMoreCar(List<Card> sortedCards, int aggression, Player actor) {
+    public static List<Card> RandomMoreCard(List<Card> sortedCards, int aggression, Player actor) {
         int cardCount = sortedCards.Count;
 
         List<Card> list = new List<Card>();
@@ -290,7 +290,7 @@ public class BotExecutes : BotUtils {
         if (sortedCards.Count > 0) {
             list.Clear();
 
-            int numDeuce = CountDeuCe(sortedCards);
+            int numDeuce = CountDeuce(sortedCards);
             
             // With two or more rank 12 cards and at most one other card, all rank 12 cards are led
             // together.
@@ -338,24 +338,24 @@ public class BotExecutes : BotUtils {
         // About 70% of leads go through the single-card path, the rest through the combination
         // path.
         if (UnityEngine.Random.value > 0.3f) {
-            return RamdomOneCard(sortedCards, aggression, actor);
+            return RandomOneCard(sortedCards, aggression, actor);
         } 
-        return RamdomMoreCar(sortedCards, aggression, actor);
+        return RandomMoreCard(sortedCards, aggression, actor);
     }
 
     /// <summary>
     /// Answers consecutive pairs. When an 8-card (four-pair) answer is found and the table has
-    /// isDeuce, is4Kind or is3Sttaight set, the kill is recorded on both players, but only while
+    /// isDeuce, is4Kind or is3Straight set, the kill is recorded on both players, but only while
     /// the beaten player still holds cards.
     /// </summary>
-    public static List<Card> straighTwoPairExecute(List<Card> sortedCards, SimpleCard[] simpleCards, int aggression, Player actor, Player oldPlayer) {
+    public static List<Card> straightTwoPairExecute(List<Card> sortedCards, SimpleCard[] simpleCards, int aggression, Player actor, Player oldPlayer) {
         int numberOfCard = simpleCards.Length;
         SimpleCard biggestCard = simpleCards[simpleCards.Length - 1];
 
         List<Card> fourPairs = BotUtils.findStraightTwoPair(sortedCards, biggestCard.getRank(), biggestCard.getSuit(), 4, aggression);
         if (fourPairs.Count == 8) {
             if (oldPlayer && oldPlayer.getCardList().Count > 0) {
-                if (BaseTable.isDeuce || BaseTable.is4Kind || BaseTable.is3Sttaight) {
+                if (BaseTable.isDeuce || BaseTable.is4Kind || BaseTable.is3Straight) {
                     actor.KillStraightPair();
                     oldPlayer.FailKillStraightPair();
                 }
@@ -367,7 +367,7 @@ public class BotExecutes : BotUtils {
             // Against three pairs, four of a kind is tried before a higher three pairs.
             List<Card> fourOfKindList = BotUtils.getOnOfKind(sortedCards, -1, -1, 4, aggression, false);
             if (fourOfKindList.Count > 0) {
-                if (oldPlayer && oldPlayer.getCardList().Count > 0 && BaseTable.is3Sttaight) {
+                if (oldPlayer && oldPlayer.getCardList().Count > 0 && BaseTable.is3Straight) {
                     actor.KillStraightPair();
                     oldPlayer.FailKillStraightPair();
                 }
@@ -397,9 +397,9 @@ public class BotExecutes : BotUtils {
             return fourPairs;
         }
         List<Card> executeList = BotExecutes.executePairCard(sortedCards, simpleCards[0].getRank(), simpleCards[0].getSuit(), 4, aggression);
-        // A four-of-kind answer records a kill only when the table has isDeuce or is3Sttaight set.
+        // A four-of-kind answer records a kill only when the table has isDeuce or is3Straight set.
         if (executeList.Count == 4 && oldPlayer && oldPlayer.getCardList().Count > 0) {
-            if (BaseTable.isDeuce || BaseTable.is3Sttaight) {
+            if (BaseTable.isDeuce || BaseTable.is3Straight) {
                 actor.KillFourDeuce();
                 oldPlayer.FailKillFourDeuce();
             }

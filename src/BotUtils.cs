@@ -96,7 +96,7 @@ public class BotUtils
         }
         // The list of candidates decides the result: empty when none was found, otherwise one
         // picked by aggression.
-        return getRsultFromAll(allList, aggression);
+        return getResultFromAll(allList, aggression);
     }
 
     /// <summary>
@@ -110,8 +110,8 @@ public class BotUtils
         // simpleCards is the play to beat. It must hold at least one card, since its first and
         // last entries are read without a check.
         int totalOfKind = simpleCards.Length;
-        int fristRank = simpleCards[0].getRank();
-        int fristSuit = simpleCards[0].getSuit();
+        int firstRank = simpleCards[0].getRank();
+        int firstSuit = simpleCards[0].getSuit();
         int endRank = simpleCards[totalOfKind-1].getRank();
         int endSuit = simpleCards[totalOfKind - 1].getSuit();
         int totalCard = sortedCards.Count;
@@ -130,7 +130,7 @@ public class BotUtils
             lResult.Add(sortedCards[i]);
             tempRank = sortedCards[i].getRank();
             // A run cannot start below the rank of the first card of the play being beaten.
-            if (tempRank < fristRank)
+            if (tempRank < firstRank)
             {
                 lResult.Clear();
                 continue;
@@ -179,7 +179,7 @@ public class BotUtils
             }
             lResult.Clear();
         }
-        return getRsultFromAll(allList, aggression);
+        return getResultFromAll(allList, aggression);
     }
 
     /// <summary>
@@ -235,7 +235,7 @@ public class BotUtils
     /// Picks from the candidates. A random one is used only when there are more than two and
     /// aggression is at least 100; otherwise the first, lowest one is used.
     /// </summary>
-    protected static List<Card> getRsultFromAll(List<List<Card>> allList, int aggression)
+    protected static List<Card> getResultFromAll(List<List<Card>> allList, int aggression)
     {
         int totalRs = allList.Count;
         int idResult = UnityEngine.Random.Range(0, totalRs);
@@ -306,7 +306,7 @@ public class BotUtils
                 tempRank = sCard.getRank();
             }
         }
-        return getRsultFromAll(allList, aggression);
+        return getResultFromAll(allList, aggression);
     }
     /// <summary>
     /// Returns the three of spades, or null if the list does not hold it.
@@ -374,7 +374,7 @@ public class BotUtils
     /// any four of a kind other than deuces is left. For example, two black deuces, one red deuce
     /// and four sixes give 1 + 1 + 2 + 3 = 7. The list passed in is sorted in place.
     /// </summary>
-    public static int checkBunderShit(List<Card> sortedCardsLoser)
+    public static int checkLeftoverPenalty(List<Card> sortedCardsLoser)
     {
         sortedCardsLoser.Sort(new CardCompare());
         int totalPunish = 0;
@@ -454,7 +454,7 @@ public class BotUtils
     /// or sets, and the deuce is played when fewer than two other cards would be left. Otherwise a
     /// roll based on countCard decides.
     /// </summary>
-    public static bool chekKillDeuce(List<Card> sortedCards, int rankTarget, int suitTarget, int aggression, int countCard = 0)
+    public static bool checkKillDeuce(List<Card> sortedCards, int rankTarget, int suitTarget, int aggression, int countCard = 0)
     {
         int step = 0;
 
@@ -496,7 +496,7 @@ public class BotUtils
             return true;
         }
         
-        if (getRamdom(countCard))
+        if (getRandom(countCard))
         {
             return true;
         }
@@ -507,7 +507,7 @@ public class BotUtils
     /// Maps a score to a chance between 0 and 0.8, rising in steps of 0.2 through the SPConstant
     /// bands.
     /// </summary>
-    public static float GetRamdomByScort(int score)
+    public static float GetRandomByScore(int score)
     {
         float tempRand = 0;
         if(score <= SPConstant.NOOB)
@@ -595,7 +595,7 @@ public class BotUtils
     /// The chance to play the highest card rises as the hand shrinks: 1, 0.75, 0.5 and 0.25 for one
     /// to four cards, and 0 otherwise.
     /// </summary>
-    public static bool getRamdom(int countCard)
+    public static bool getRandom(int countCard)
     {
         if (countCard == 1)
         {
@@ -632,9 +632,9 @@ public class BotUtils
     protected static List<Card> getHighCard(List<Card> sortedCards, int rankTarget, int suitTarget, int aggression, int countCard = 0, Player actor = null)
     {
         int totalCard = sortedCards.Count;
-        List<Card> hightest = new List<Card>();
+        List<Card> highest = new List<Card>();
         
-        if (!getRamdom(countCard))
+        if (!getRandom(countCard))
         {
             if (checkPlayerNext(actor)) { 
                 for (int i = 0; i < totalCard; i++)
@@ -642,26 +642,26 @@ public class BotUtils
                     Card card = sortedCards[i];
                     if (card.getRank() > rankTarget || (card.getRank() == rankTarget && card.getSuit() > suitTarget))
                     {
-                        hightest.Add(card);
+                        highest.Add(card);
                         if (card.getRank() == Card.DEUCE)
                         {
-                            // A deuce is kept only if chekKillDeuce allows it, or for seat 0 while
+                            // A deuce is kept only if checkKillDeuce allows it, or for seat 0 while
                             // its hand is below a random size of 8 to 12.
-                            if (BotUtils.chekKillDeuce(sortedCards, rankTarget, suitTarget, aggression, countCard))
+                            if (BotUtils.checkKillDeuce(sortedCards, rankTarget, suitTarget, aggression, countCard))
                             {
-                                return hightest;
+                                return highest;
                             }
                             if (actor != null && actor.id == 0 && countCard < UnityEngine.Random.Range(8, 13))
                             {
-                                return hightest;
+                                return highest;
                             }
                             // The deuce is dropped and the scan goes on, but every later card is
                             // also a deuce.
-                            hightest = new List<Card>();
+                            highest = new List<Card>();
                         }
                         else
                         {
-                            return hightest;
+                            return highest;
                         }
 
                     }
@@ -685,13 +685,13 @@ public class BotUtils
                 }
                 if (card.getRank() > rankTarget || (card.getRank() == rankTarget && card.getSuit() > suitTarget))
                 {
-                    hightest.Add(card);
+                    highest.Add(card);
                 }
                 else
                 {
-                    hightest = new List<Card>();
+                    highest = new List<Card>();
                 }
-                return hightest;
+                return highest;
             }
         } else
         {
@@ -700,18 +700,18 @@ public class BotUtils
                 Card card = sortedCards[i];
                 if (card.getRank() > rankTarget || (card.getRank() == rankTarget && card.getSuit() > suitTarget))
                 {
-                    hightest.Add(card);
+                    highest.Add(card);
                     if (card.getRank() == Tlmn.Card.DEUCE)
                     {
-                        if (BotUtils.chekKillDeuce(sortedCards, rankTarget, suitTarget, aggression, countCard))
+                        if (BotUtils.checkKillDeuce(sortedCards, rankTarget, suitTarget, aggression, countCard))
                         {
-                            return hightest;
+                            return highest;
                         }
-                        hightest = new List<Card>();
+                        highest = new List<Card>();
                     }
                     else
                     {
-                        return hightest;
+                        return highest;
                     }
                 }
                 else
@@ -720,8 +720,8 @@ public class BotUtils
                     // the card above it, which did beat the target, is played.
                     if (i < totalCard - 1)
                     {
-                        hightest.Add(sortedCards[i + 1]);
-                        return hightest;
+                        highest.Add(sortedCards[i + 1]);
+                        return highest;
                     }
                     else
                     {
@@ -731,7 +731,7 @@ public class BotUtils
             }
         }
         
-        int hSize = hightest.Count;
+        int hSize = highest.Count;
 
         if (hSize < 1)
         {
@@ -739,7 +739,7 @@ public class BotUtils
         }
         else
         {
-            return hightest;
+            return highest;
         }
     }
 }

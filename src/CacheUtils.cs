@@ -82,7 +82,7 @@ public class CacheUtils
 	/// Writes scores, the turn list, the last play and the actor for a later reload; any exception
 	/// is logged and what was written before it stays stored.
 	/// </summary>
-	public static void save(Player[] actives,List<Player> hasTurnPlayers,Player actor,EvalueResult evalue, int actorPositon,Player hasFocusPlayer){
+	public static void save(Player[] actives,List<Player> hasTurnPlayers,Player actor,EvalueResult evalue, int actorPosition,Player hasFocusPlayer){
 		try{
 			
 			string playerInfo = string.Empty;
@@ -121,7 +121,7 @@ public class CacheUtils
 			if(hasFocusPlayer != null)
 				PlayerPrefs.SetString(PLAYER_FOCUS_NAME,hasFocusPlayer.getNickName());
 				
-			PlayerPrefs.SetInt(POSITION,actorPositon);
+			PlayerPrefs.SetInt(POSITION,actorPosition);
 			PlayerPrefs.SetString(ACTOR_NAME,actor.getNickName());
 			
 			// Drops the trailing '@'; if no active player is in hasTurnPlayers the string is
@@ -183,7 +183,7 @@ public class CacheUtils
 	/// Rebuilds hands from the saved string into the given seats, dealing each card out of the deck
 	/// so it cannot be dealt again.
 	/// </summary>
-	public static List<Player> getPlayer(Player[] activePlayer, Deck desk){
+	public static List<Player> getPlayer(Player[] activePlayer, Deck deck){
 		//format 1-pos, 2-name, 3-IsPass, 4-list card
 		List<Player> list = new List<Player>();
 		try{
@@ -195,7 +195,7 @@ public class CacheUtils
 			
 			string[] infos = info.Split(new char[]{'@'});
 			// The deck must be reset before dealing, or cards already dealt would come back null.
-			desk.reset();	// all card back to head
+			deck.reset();	// all card back to head
 			foreach(string item in infos){
 				
 				string[] playerInfo = item.Trim().Split(new char[]{','});
@@ -213,7 +213,7 @@ public class CacheUtils
 				string[] cardInfo = playerInfo[3].Trim().Split(new char[]{'-'});
 				
 				foreach(string cinfo in cardInfo){
-					p.AddCard(desk.deal(BaseCard.GetRankBySymbol(cinfo[0].ToString()),BaseCard.GetSuitBySymbol(cinfo[1].ToString())));
+					p.AddCard(deck.deal(BaseCard.GetRankBySymbol(cinfo[0].ToString()),BaseCard.GetSuitBySymbol(cinfo[1].ToString())));
 				}
 				
 				p.lockCards(true);

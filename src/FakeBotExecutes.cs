@@ -89,7 +89,7 @@ public class FakeBotExecutes
             IDictionary<string, List<Tlmn.Card>> dataMap = new Dictionary<string, List<Tlmn.Card>>();
             
             List<Tlmn.Card> cardListTmp;
-            int reqqq = 0;
+            int totalDealt = 0;
             
             int totalNeed;
             List<Tlmn.Card> oneCardList;
@@ -108,7 +108,7 @@ public class FakeBotExecutes
                oneCardList.Add( listCopy[rand]);
                listCopy.RemoveAt(rand);
             }
-            reqqq += totalNeed;
+            totalDealt += totalNeed;
             // Any hand that checkForWinST reports as holding a win cancels the whole deal, and no
             // hand is switched.
             cardListTmp = HandEvaluator.checkForWinST(oneCardList);
@@ -146,7 +146,7 @@ public class FakeBotExecutes
                         listCopy.RemoveAt(rand);
                     }
 
-                    reqqq += totalNeed;
+                    totalDealt += totalNeed;
                     cardListTmp = HandEvaluator.checkForWinST(oneCardList);
                     if (cardListTmp != null && cardListTmp.Count > 0)
                     {

@@ -268,11 +268,11 @@ public class HandEvaluator {
 		Card card;
 		int previousRank;
 		
-		int startPostion = 0;	// to skip check
+		int startPosition = 0;	// to skip check
 		// A run of pairs needs at least six cards, so starts past targetCount - 6 are not tried.
 		for(int i = 0; i < targetCount - 5; i++){
 		
-			if(i < startPostion){
+			if(i < startPosition){
 				continue; // đã kiểm tra, skip
 			}
 			
@@ -283,7 +283,7 @@ public class HandEvaluator {
 		
 			for(int k = i; k < targetCount; k++){
 				// Starts already covered by this scan are skipped on later passes.
-				startPostion = k;
+				startPosition = k;
 				card = sortedCards[k];
 			
 				if(card.getRank() == previousRank){

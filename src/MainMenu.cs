@@ -158,7 +158,7 @@ public class MainMenu : MonoBehaviour
     /// Only locations that occur as a substring of "back over" pass, so "back" and "over" pass, and
     /// so do fragments such as "ack" or a single space. Null or empty always returns false.
     /// </summary>
-    public static bool allowAbmob(string location)
+    public static bool allowAdmob(string location)
     {
         if (location == null || location.Length == 0)
         {
@@ -315,7 +315,7 @@ public class MainMenu : MonoBehaviour
 
     IEnumerator smQuit()
     {
-        if (allowAbmob("quit") && getInterstitialAd() != null)
+        if (allowAdmob("quit") && getInterstitialAd() != null)
         {
      
             getInterstitialAd().LoadAd(getAdRequest());
@@ -340,7 +340,7 @@ public class MainMenu : MonoBehaviour
         }
     }
 
-    #region AbMob
+    #region AdMob
 
     public static void HandleInterAdLoaded(object sender, EventArgs args)
     {
@@ -355,7 +355,7 @@ public class MainMenu : MonoBehaviour
 
     public static void showInterstitialAd(string location)
     {
-        if (!allowAbmob(location))
+        if (!allowAdmob(location))
             return;
 
         if (getInterstitialAd() != null)

@@ -137,7 +137,7 @@ public class Player : MonoBehaviour
 	
 	public void DealCard(Card cardObj)
 	{
-		cardObj.enableButon(false);			
+		cardObj.enableButton(false);			
 		grid.AddChild(cardObj.transform);
 		cardObj.showCard(!isBot);
 		
@@ -181,7 +181,7 @@ public class Player : MonoBehaviour
 		return new List<Card>(cardList);
 	}
 			
-	public List<Card> genarateCardList(EvalueResult evalueResult, Player oldPlayer) {
+	public List<Card> generateCardList(EvalueResult evalueResult, Player oldPlayer) {
 		return BotExecutes.getCards(name, new List<Card>(cardList), evalueResult, aggression, oldPlayer, this);
 	}
 	
@@ -392,7 +392,7 @@ public class Player : MonoBehaviour
 	public void lockCards(bool islock) {
 		if (isBot) return;
 		foreach (Card card in cardList) {
-			card.enableButon(!islock);
+			card.enableButton(!islock);
 		}
 	}
 	
@@ -460,15 +460,15 @@ public class Player : MonoBehaviour
 			
 			#region calcurve transform
 			if (iscurve) {
-				// Curve offset centres the fan: with 5 cards denta is 2.5, so card offsets run
-				// 1.5, 0.5, -0.5, -1.5, -2.5; with 4 cards denta is 2.5 too, giving 1.5 to -1.5. A
+				// Curve offset centres the fan: with 5 cards delta is 2.5, so card offsets run
+				// 1.5, 0.5, -0.5, -1.5, -2.5; with 4 cards delta is 2.5 too, giving 1.5 to -1.5. A
 				// single card gets offset 0.
-				float denta = cards.Count/2.0f;
-				if (cards.Count%2 == 0) denta += 0.5f;
-				if (cards.Count == 1) denta = 1;
+				float delta = cards.Count/2.0f;
+				if (cards.Count%2 == 0) delta += 0.5f;
+				if (cards.Count == 1) delta = 1;
 				// Spread angle per card shrinks as the hand grows, at most 45; 13 cards give about
 				// 12.3.
-				card.calcCurve(denta - i - 1, System.Math.Min(160f/cards.Count, 45), transform.eulerAngles.z);
+				card.calcCurve(delta - i - 1, System.Math.Min(160f/cards.Count, 45), transform.eulerAngles.z);
 			}
 			#endregion
 		}

@@ -43,7 +43,7 @@ public class Table : BaseTable
     /// banner handlers.
     /// </summary>
     [SerializeField]
-    public static Boolean AdsPostionHasChanged = false;
+    public static Boolean AdsPositionHasChanged = false;
 
 
     #region Biến và hằng ==============================================
@@ -51,7 +51,7 @@ public class Table : BaseTable
     /// Reset from SPConstant at each game start because Finish drops it to near zero to speed bots
     /// up.
     /// </summary>
-    private float BotThingkingTime = SPConstant.BotThingkingTime; //thời gian chờ từ bot khi đánh bài
+    private float BotThinkingTime = SPConstant.BotThinkingTime; //thời gian chờ từ bot khi đánh bài
     private System.Random random = new System.Random();
     bool flagShowLeaderBoard = false;
 
@@ -159,7 +159,7 @@ public class Table : BaseTable
     IEnumerator loadAds()
     {
         // Handlers are attached only on the first load; later loads just flag a position update.
-        if (!AdsPostionHasChanged)
+        if (!AdsPositionHasChanged)
         {
             if (MainMenu.getBannerView() != null)
             {
@@ -214,7 +214,7 @@ public class Table : BaseTable
 
     void ChangeAppPos()
     {
-        AdsPostionHasChanged = true;
+        AdsPositionHasChanged = true;
         notifyUpdatePos = true;
     }
 
@@ -275,14 +275,14 @@ public class Table : BaseTable
             {
                 if(c.getRank() == Card.DEUCE)
                 {
-                    return actor.genarateCardList(evalueResult, hasFocusPlayer);
+                    return actor.generateCardList(evalueResult, hasFocusPlayer);
                 }
                 if(c.getRank() >= Card.KING && !deuceArea)
                 {
                     deuceArea = true;
                     if(UnityEngine.Random.value < 50f / 100f)
                     {
-                        return actor.genarateCardList(evalueResult, hasFocusPlayer);
+                        return actor.generateCardList(evalueResult, hasFocusPlayer);
                     }
                 }
            }
@@ -293,7 +293,7 @@ public class Table : BaseTable
                 return new List<Tlmn.Card>();
            }
         }
-		return actor.genarateCardList(evalueResult, hasFocusPlayer);
+		return actor.generateCardList(evalueResult, hasFocusPlayer);
 	}
 
 	/// <summary>
@@ -314,7 +314,7 @@ public class Table : BaseTable
 		// Type 5 with six cards, e.g. three consecutive pairs, sets the three-pair straight flag.
 		if(type == 5 && size == 6)
 		{
-			BaseTable.is3Sttaight = true;
+			BaseTable.is3Straight = true;
 		}
         if (type == 3)
         {
@@ -331,17 +331,17 @@ public class Table : BaseTable
        
         if (evalueResult == null  )
         {
-            yield return new WaitForSeconds(BotThingkingTime );
+            yield return new WaitForSeconds(BotThinkingTime );
         }
         // Saved before the play so a resumed game restarts at this same turn.
         CacheUtils.save(activePlayer, hasTurnPlayers, actor, evalueResult, actorPosition, hasFocusPlayer);
         actor.enablePassIcon(false);
 		if(actor.isBot)
 		{
-            if(BotThingkingTime > 0)
-			    yield return new WaitForSeconds(BotThingkingTime);
+            if(BotThinkingTime > 0)
+			    yield return new WaitForSeconds(BotThinkingTime);
 			// When the bot holds the focus it opens freely, so no hand to beat is passed.
-			cardToPlayList = actor.genarateCardList(evalueResult, hasFocusPlayer == actor ? null : hasFocusPlayer );
+			cardToPlayList = actor.generateCardList(evalueResult, hasFocusPlayer == actor ? null : hasFocusPlayer );
 		}
 
 
@@ -416,10 +416,10 @@ public class Table : BaseTable
 			{
 				sovanNhat ++;
 				// A share prompt for the human's 5th, 10th, 20th, 40th and 80th first place;
-				// showGoodlePlus shows each key once.
+				// showGooglePlus shows each key once.
 				if(sovanNhat == 5 || sovanNhat == 10 || sovanNhat == 20 || sovanNhat == 40 || sovanNhat == 80)
 				{
-					showGoodlePlus("showGoodlePlus" + sovanNhat);
+					showGooglePlus("showGoodlePlus" + sovanNhat);
 				}
                 NGUITools.PlaySound(winClip);
             }
@@ -483,7 +483,7 @@ public class Table : BaseTable
 
     #endregion
 
-    #region ANIMATION for reachball ball =====================================
+    #region Turns and game end =====================================
 
     /// <summary>
     /// Passes the turn; recurses past players who passed, unless they hold a four-of-a-kind or pair
@@ -510,7 +510,7 @@ public class Table : BaseTable
             base.StartCoroutine(this.waitingForReset());
             BaseTable.isDeuce = false;
             BaseTable.is4Kind = false;
-            BaseTable.is3Sttaight = false;
+            BaseTable.is3Straight = false;
         }
 
         // True when the actor acts now: it has not passed, or a bomb lifts its pass.
@@ -577,7 +577,7 @@ public class Table : BaseTable
             }
             BaseTable.isDeuce = false;
             BaseTable.is4Kind = false;
-            BaseTable.is3Sttaight = false;
+            BaseTable.is3Straight = false;
         }
     }
 
@@ -601,15 +601,15 @@ public class Table : BaseTable
 		{
 			Player endUser = hasTurnPlayers[0];
 			Player bfEndUser = listWinner[listWinner.Count - 1];
-			int totalBunderShit = 0;
+			int totalPenalty = 0;
 			if((endUser.getCardList()).Count > 0)
 			{
-				totalBunderShit = BotUtils.checkBunderShit(endUser.getCardList());
+				totalPenalty = BotUtils.checkLeftoverPenalty(endUser.getCardList());
 
-				if(totalBunderShit > 0)
+				if(totalPenalty > 0)
 				{
-					base.StartCoroutine(endUser.fault(totalBunderShit));
-					base.StartCoroutine(bfEndUser.bonusScore(totalBunderShit));
+					base.StartCoroutine(endUser.fault(totalPenalty));
+					base.StartCoroutine(bfEndUser.bonusScore(totalPenalty));
 				}
                 yield return new WaitForSeconds(MainMenu.timeGameOver());
             }
@@ -652,8 +652,8 @@ public class Table : BaseTable
         // Assumes exactly four players and four ListScore entries.
         for (int i = 0; i < 4;i++)
         {
-            Transform tranForm = ListScore[tempPlayer[i].id].transform;
-            tranForm.localPosition = new Vector3(tranForm.localPosition.x, ListY[i], tranForm.localPosition.z);
+            Transform rowTransform = ListScore[tempPlayer[i].id].transform;
+            rowTransform.localPosition = new Vector3(rowTransform.localPosition.x, ListY[i], rowTransform.localPosition.z);
         }
 
     }
@@ -756,13 +756,13 @@ public class Table : BaseTable
     /// </summary>
     public IEnumerator GameStart(bool loadedServer )
 	{
-        int scort = 0;
+        int score = 0;
         if(BaseTable.listPlayer.Count > 0) {
-           scort =  TopPlayer.moreTopBot();
+           score =  TopPlayer.moreTopBot();
         }
 
         // Cheat level is picked from the top bot's score.
-        BaseTable.tlCheat =  BotUtils.GetRamdomByScort(scort);
+        BaseTable.tlCheat =  BotUtils.GetRandomByScore(score);
 
         Debug.Log("start");
         potUIGrid.transform.localScale = SPConstant.GRID_SCALE_1 ;
@@ -777,7 +777,7 @@ public class Table : BaseTable
 
         // Returns true when a saved game was loaded instead of a fresh deal.
         bool isLoadcached =  initPlayerAndCardCache( firstWin);
-        BotThingkingTime = SPConstant.BotThingkingTime;
+        BotThinkingTime = SPConstant.BotThinkingTime;
         this.gameOverLabel.enabled = false;
         if (this.playButton != null)
         {
@@ -957,7 +957,7 @@ public class Table : BaseTable
                         player2.showAllCard();
                         if (player.id != player2.id)
                         {
-                            iTempScore = BotUtils.checkBunderShit(player2.getCardList());
+                            iTempScore = BotUtils.checkLeftoverPenalty(player2.getCardList());
                             iScoreWinWhite += iTempScore;
                             if (iTempScore > 0)
                             {
@@ -1119,7 +1119,7 @@ public class Table : BaseTable
     /// <summary>
     /// PlayerPrefs flag makes each share prompt appear once per key.
     /// </summary>
-    public void showGoodlePlus(string key)
+    public void showGooglePlus(string key)
 	{
 		if(PlayerPrefs.GetInt(key, 0) == 0)
 		{
@@ -1131,13 +1131,13 @@ public class Table : BaseTable
 	public void Finish()
 	{
 		// Near-zero think time makes the remaining bots finish fast.
-		BotThingkingTime = 0.001f;
+		BotThinkingTime = 0.001f;
 		finishGameObj.gameObject.SetActive(false);
 	} 
 	/// <summary>
-	/// padDeth 100 keeps the current play above the greyed previous plays at depth 0 and up.
+	/// padDepth 100 keeps the current play above the greyed previous plays at depth 0 and up.
 	/// </summary>
-	void OnReposition(UIGrid potUIGrid, int padDeth)
+	void OnReposition(UIGrid potUIGrid, int padDepth)
 	{
 		List<Transform> list = potUIGrid.GetChildList();
 		updateGrid(potUIGrid, list.Count);
@@ -1146,12 +1146,12 @@ public class Table : BaseTable
 		{
 			Transform t = list[i];
 			Card card = t.GetComponent<global::Tlmn.Card>();
-			if(padDeth == 100)
+			if(padDepth == 100)
 			{
                 card.gameObject.SetActive(true);
 			}
             card.transform.localScale = Vector3.one;
-			card.setDepth(padDeth + i + 1);
+			card.setDepth(padDepth + i + 1);
 		}
 
     }
@@ -1191,7 +1191,7 @@ public class Table : BaseTable
 		}
     }
 
-    #region scrore
+    #region score
 
 
     public void PostToLeaderboard()
@@ -1202,7 +1202,7 @@ public class Table : BaseTable
     public void OnLeaderBoardClick()
     {
     }
-    #endregion scrore
+    #endregion score
 
 
     #endregion

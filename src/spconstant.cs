@@ -15,7 +15,7 @@ public class SPConstant {
 	
 	public static bool WHELL_CLOCK = true;
 	public static bool DEBUG = false;
-	public static float BotThingkingTime = 0.5f;
+	public static float BotThinkingTime = 0.5f;
 	public static bool useFixCards = false;
 	/// <summary>
 	/// When true, the table rebuilds players and hands from the cache instead of dealing a new

@@ -351,7 +351,7 @@ public class TableJobTests : HostTest
     public void Job21_BannerIsHandledAndAnInterstitialShowsAfterSomeBacks()
     {
         Run("new", "wait 1");
-        Assert.True(Table.AdsPostionHasChanged);
+        Assert.True(Table.AdsPositionHasChanged);
         Assert.Contains("[ad] banner YOUR_SMALL_BANNER_AD_UNIT_ID hidden", output.ToString());
         Run("esc", "resume", "esc");
         Assert.DoesNotContain("interstitial", output.ToString());

@@ -80,7 +80,7 @@ public class ScoringAndCacheStringTests
     [InlineData("3s,5c", 0)]
     public void CheckBunderShitChargesDeucesAndFourOfAKind(string hand, int penalty)
     {
-        Assert.Equal(penalty, BotUtils.checkBunderShit(Make.Cards(hand)));
+        Assert.Equal(penalty, BotUtils.checkLeftoverPenalty(Make.Cards(hand)));
     }
 
     [Fact]
@@ -109,7 +109,7 @@ public class MenuSettingTests : PrefsTest
     [InlineData(null, false)]
     public void AllowAbmobOnlyForBackAndGameOver(string location, bool allowed)
     {
-        Assert.Equal(allowed, MainMenu.allowAbmob(location));
+        Assert.Equal(allowed, MainMenu.allowAdmob(location));
     }
 
     [Fact]

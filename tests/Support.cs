@@ -61,10 +61,10 @@ public abstract class HostTest : PrefsTest
         foreach (List<SimpleCard> list in new[] { SPConstant.cardList1, SPConstant.cardList2, SPConstant.cardList3, SPConstant.cardList4 }) list.Clear();
         SPConstant.useFixCards = false;
         SPConstant.RESUME = false;
-        SPConstant.BotThingkingTime = 0.5f;
-        BaseTable.isDeuce = BaseTable.is3Sttaight = BaseTable.is4Kind = false;
+        SPConstant.BotThinkingTime = 0.5f;
+        BaseTable.isDeuce = BaseTable.is3Straight = BaseTable.is4Kind = false;
         NGUITools.soundVolume = 1f;
-        Table.AdsPostionHasChanged = false;
+        Table.AdsPositionHasChanged = false;
         typeof(MainMenu).GetField("countToShowInterstitialAd", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
         Engine.quitRequested = false;
         Host.Start();

@@ -7,7 +7,7 @@ namespace Tlmn {
 	/// and rank 12 the deuce, so a higher index always means a higher rank.
 	/// </summary>
 	public class BaseCard : MonoBehaviour {
-		#region unku //Unity fields.
+		#region unity fields
 		public string nameCard;
 		public const string RANK = "c-rank";
 		public const string SUIT = "c-suit";
@@ -42,14 +42,14 @@ namespace Tlmn {
 		/// <summary>
 		/// Texture rank names run parallel to RANK_SYMBOLS: the ace is "1" and the deuce is "2".
 		/// </summary>
-		protected static string[] RANK_TEXTUTE_SYMBOLS = {"3", "4", "5", "6", "7", "8", "9", "10", "11", "12", "13", "1", "2" };
+		protected static string[] RANK_TEXTURE_SYMBOLS = {"3", "4", "5", "6", "7", "8", "9", "10", "11", "12", "13", "1", "2" };
 		protected static char[] SUIT_TEXTURE_SYMBOLS = { 'd', 'c', 'a', 'b' };
 		
 		#endregion
 
 		/// <summary>
 		/// nameCard is refreshed here, so it only tracks values set through this method.
-		/// convertJackpot does not update it.
+		/// fromStringNumber does not update it.
 		/// </summary>
 		public void init(int suit, int rank) {
 			this.suit = suit;
@@ -129,7 +129,7 @@ namespace Tlmn {
 		/// Parses the "rank-suit" numeric form that toStringNumber writes. A non-numeric part or a
 		/// missing dash throws inside the try, and then the card keeps its current rank and suit.
 		/// </summary>
-		public void convertJackpot(string str) {
+		public void fromStringNumber(string str) {
 			string[] arrayCard = str.Split(new char[]{'-'});
 			int r = rank;
 			int s = suit;
@@ -149,7 +149,7 @@ namespace Tlmn {
 		/// scores 3, the king 13, the ace 15 and the deuce 2.
 		/// </summary>
 		public int getScore() {
-			string rankstr = RANK_TEXTUTE_SYMBOLS [rank];
+			string rankstr = RANK_TEXTURE_SYMBOLS [rank];
 			if (rankstr == "1") {
 				rankstr = "15";
 			}

@@ -32,8 +32,8 @@ namespace Tlmn {
 			reset ();
 		}
 
-		public void setSelected(bool isslect){
-			selected = isslect;
+		public void setSelected(bool isSelected){
+			selected = isSelected;
 		}
 		public bool getSelected(){
 			return selected;
@@ -58,7 +58,7 @@ namespace Tlmn {
 			colorTint (Color.white);
 			gameObject.SetActive (true);
 			showCard (false);
-			enableButon (false);
+			enableButton (false);
 			transform.parent = parentPot;
 			transform.localScale = Vector3.one;
 			transform.localPosition = Vector3.zero;	
@@ -70,7 +70,7 @@ namespace Tlmn {
 
 		public void goToPot(AudioClip goToPotClip) {
 			NGUITools.PlaySound (goToPotClip);
-			enableButon (false);
+			enableButton (false);
 			transform.parent = parentPot;
 			transform.localScale = Vector3.one;
 			transform.localPosition = Vector3.zero;	
@@ -86,7 +86,7 @@ namespace Tlmn {
 			yield break;
 		}
 
-		#region Unity fucntion
+		#region Unity function
 		/// <summary>
 		/// Only the press-down event toggles selection. Releasing does nothing.
 		/// </summary>
@@ -144,7 +144,7 @@ namespace Tlmn {
 
 		}
 		
-		public void enableButon(bool enable) {
+		public void enableButton(bool enable) {
 			transform.GetComponent<BoxCollider2D>().enabled = enable;
 		}
 

@@ -7,7 +7,7 @@ namespace Tlmn {
 	/// the number sprite and the centre picture.
 	/// </summary>
 	public class MakeCard : MonoBehaviour {
-		#region unky //Unity fields
+		#region unity fields
 		 [SerializeField] private UISprite ChatBe;
 		[SerializeField] private  UISprite ChatTo;
 		[SerializeField] private  UISprite DauNguoi;
