@@ -14,13 +14,13 @@ public class BotExecutes : BotUtils {
     public static List<Card> getCards(String botname, List<Card> sortedCards, EvalueResult evalueResult, int aggression, Player oldPlayer, Player actor) {
 		int cardCount = sortedCards.Count;
         // 151 clears every aggression threshold used here (>100 and >=150). It is forced when the
-        // previous player holds fewer than 4 cards, or when the card to beat is a single of rank
-        // 12.
+        // previous player holds fewer than 4 cards, or when the card to beat is a single
+        // deuce.
         if (oldPlayer && oldPlayer.getCardList().Count < 4 && evalueResult != null) {
             aggression = 151;
         }
-        if (evalueResult != null && evalueResult.getHandValueType() == 0
-                && evalueResult.getSimpleCards()[0].getRank() == 12) {
+        if (evalueResult != null && evalueResult.getHandValueType() == HandValueType.HIGH_CARD
+                && evalueResult.getSimpleCards()[0].getRank() == Card.DEUCE) {
             aggression = 151;
         }
         if (evalueResult == null) {
@@ -44,7 +44,7 @@ public class BotExecutes : BotUtils {
             }
             bool hasDeuce = true;
             foreach (Card b in sortedCards) {
-                if (b.getRank() != 12) {
+                if (b.getRank() != Card.DEUCE) {
                     hasDeuce = false;
                 }
             }
@@ -54,13 +54,13 @@ public class BotExecutes : BotUtils {
                         return sortedCards;
                     }
                     int handValueType = evalueResult.getHandValueType();
-                    if (handValueType == 0) {
+                    if (handValueType == HandValueType.HIGH_CARD) {
                         return BotExecutes.highCardExecute(sortedCards, evalueResult.getSimpleCards(), aggression, oldPlayer, actor);
-                    } else if (handValueType == 1) {
+                    } else if (handValueType == HandValueType.ONE_PAIR) {
                         return BotExecutes.onePairExecute(sortedCards, evalueResult.getSimpleCards(), aggression, oldPlayer, actor);
-                    } else if (handValueType == 2) {
+                    } else if (handValueType == HandValueType.THREE_OF_A_KIND) {
                         return BotExecutes.oneThreeOfKindExecute(sortedCards, evalueResult.getSimpleCards(), aggression);
-                    } else if (handValueType == 3) {
+                    } else if (handValueType == HandValueType.FOUR_OF_A_KIND) {
                         return BotExecutes.fourOfKindExecute(sortedCards, evalueResult.getSimpleCards(), aggression, oldPlayer, actor);
                     }
                 }
@@ -85,17 +85,17 @@ public class BotExecutes : BotUtils {
         }
         int handValueType = evalueResult.getHandValueType();
         SimpleCard[] simpleCards = evalueResult.getSimpleCards();
-        if (handValueType == 0) {
+        if (handValueType == HandValueType.HIGH_CARD) {
             return BotExecutes.highCardExecute(sortedCards, simpleCards, aggression, oldPlayer, actor);
-        } else if (handValueType == 1) {
+        } else if (handValueType == HandValueType.ONE_PAIR) {
             return BotExecutes.onePairExecute(sortedCards, simpleCards, aggression, oldPlayer, actor);
-        } else if (handValueType == 2) {
+        } else if (handValueType == HandValueType.THREE_OF_A_KIND) {
             return BotExecutes.oneThreeOfKindExecute(sortedCards, simpleCards, aggression);
-        } else if (handValueType == 3) {
+        } else if (handValueType == HandValueType.FOUR_OF_A_KIND) {
             return BotExecutes.fourOfKindExecute(sortedCards, simpleCards, aggression, oldPlayer, actor);
-        } else if (handValueType == 4) {
+        } else if (handValueType == HandValueType.STRAIGHT) {
             return BotUtils.findStraight(sortedCards, simpleCards, aggression);
-        } else if (handValueType == 5) {
+        } else if (handValueType == HandValueType.STRAIGHT_TWO_PAIR) {
             return BotExecutes.straightTwoPairExecute(sortedCards, simpleCards, aggression, actor, oldPlayer);
         }
         return new List<Card>();
@@ -173,7 +173,7 @@ public class BotExecutes : BotUtils {
                     }
                 }
             }
-            // The single is only led when at least two leftovers are not rank 12. E.g. leftovers
+            // The single is only led when at least two leftovers are not deuces. E.g. leftovers
             // {7, 12} give 2 - 1 = 1, so a combination is led instead.
             if (sortedCards.Count - CountDeuce(sortedCards) > 1) {
                 return list;
@@ -187,7 +187,7 @@ public class BotExecutes : BotUtils {
         int count = 0;
         for(int i=0;i<sortedCards.Count;i++)
         {
-            if(sortedCards[i].getRank()==12)
+            if(sortedCards[i].getRank()==Card.DEUCE)
             {
                 count++;
             }
@@ -240,11 +240,11 @@ public class BotExecutes : BotUtils {
         }
         List<List<Card>> straights = BotUtils.randomStraight(sortedCards);
         if (straights.Count > 0) {
-            // With more than 10 cards left, only a straight whose first card has rank below 6 is
+            // With more than 10 cards left, only a straight whose first card ranks below nine is
             // led. Otherwise the first straight found is used.
             if (sortedCards.Count > 10) {
                 foreach (List<Card> items in straights) {
-                    if (items.Count > 0 && items[0].getRank() < 6) {
+                    if (items.Count > 0 && items[0].getRank() < Card.NINE) {
                         return items;
                     }
                 }
@@ -255,23 +255,23 @@ public class BotExecutes : BotUtils {
         List<Card> threeOfKindList = BotUtils.getOnOfKind(sortedCards, -1, -1, 3, aggression, false);
         if (threeOfKindList.Count > 0) {
             // A triple or pair is led if it holds the card getThreeSpade looks for, if its rank is
-            // low (<8 for triples, <6 for pairs), or if aggression is at least 150.
-            if(BotUtils.getThreeSpade(threeOfKindList)!=null || threeOfKindList[0].getRank()<8 || aggression>=150)
+            // low (below jack for triples, below nine for pairs), or if aggression is at least 150.
+            if(BotUtils.getThreeSpade(threeOfKindList)!=null || threeOfKindList[0].getRank()<Card.JACK || aggression>=150)
             {
                 return threeOfKindList;
             }
         }
         List<Card> onePairList = BotUtils.getOnOfKind(sortedCards, -1, -1, 2, aggression, false);
         if (onePairList.Count > 0) {
-            if (BotUtils.getThreeSpade(onePairList) != null || onePairList[0].getRank() < 6 || aggression >= 150) {
+            if (BotUtils.getThreeSpade(onePairList) != null || onePairList[0].getRank() < Card.NINE || aggression >= 150) {
                 return onePairList;
             }
         }
 
         // Near the end of the hand, triples, bombs and pairs that were held back are released,
-        // with rank 12 groups still withheld at 4 to 5 cards.
+        // with deuce groups still withheld at 4 to 5 cards.
         if (threeOfKindList.Count > 0 && cardCount < 5) {
-            if (threeOfKindList[0].getRank() != 12) {
+            if (threeOfKindList[0].getRank() != Card.DEUCE) {
                 return threeOfKindList;
             }
         } else {
@@ -281,7 +281,7 @@ public class BotExecutes : BotUtils {
             if (onePairList.Count > 0 && cardCount < 6) {
                 if (cardCount <= 3) {
                     return onePairList;
-                } else if (cardCount <= 5 && onePairList[0].getRank() != 12) {
+                } else if (cardCount <= 5 && onePairList[0].getRank() != Card.DEUCE) {
                     return onePairList;
                 }
             }
@@ -292,13 +292,13 @@ public class BotExecutes : BotUtils {
 
             int numDeuce = CountDeuce(sortedCards);
             
-            // With two or more rank 12 cards and at most one other card, all rank 12 cards are led
+            // With two or more deuces and at most one other card, all deuces are led
             // together.
             if(numDeuce>1 && sortedCards.Count-numDeuce<2)
             {
                 for(int i=0;i<sortedCards.Count;i++)
                 {
-                    if (sortedCards[i].getRank() ==12)
+                    if (sortedCards[i].getRank() ==Card.DEUCE)
                     {
                         list.Add(sortedCards[i]);
                     }
@@ -412,9 +412,9 @@ public class BotExecutes : BotUtils {
     }
 
     public static List<Card> onePairExecute(List<Card> sortedCards, SimpleCard[] simpleCards, int aggression, Player oldPlayer, Player actor) {
-        // A pair of rank 12 can only be answered with four pairs or four of a kind. Those answers
+        // A pair of deuces can only be answered with four pairs or four of a kind. Those answers
         // also record the kill.
-        if (simpleCards[0].getRank() == 12) {
+        if (simpleCards[0].getRank() == Card.DEUCE) {
             List<Card> fourPairs = BotUtils.findStraightTwoPair(sortedCards, simpleCards[simpleCards.Length - 1].getRank(), simpleCards[simpleCards.Length - 1].getSuit(), 4, aggression);
             if (fourPairs.Count == 8) {
                 if (oldPlayer && oldPlayer.getCardList().Count > 0) {
@@ -457,22 +457,22 @@ public class BotExecutes : BotUtils {
         }
         List<Card> onePairList = BotUtils.getOnOfKind(sortedCards, rank, suit, total, aggression, false);
 
-        // High aggression, or beating rank 12, takes any group found without weighing what it
+        // High aggression, or beating a deuce, takes any group found without weighing what it
         // costs the hand.
-        if (aggression > (100) || rank == 12) {
+        if (aggression > (100) || rank == Card.DEUCE) {
             if (onePairList.Count > 0) {
                 return onePairList;
             }
         }
-        // For groups above rank 9, the group is played if the rest of the hand still evaluates to
-        // a play. A rank 12 group is otherwise held back, and the bot passes.
-        if (onePairList.Count > 0 && onePairList[0].getRank() > 9) {
+        // For groups above queen, the group is played if the rest of the hand still evaluates to
+        // a play. A deuce group is otherwise held back, and the bot passes.
+        if (onePairList.Count > 0 && onePairList[0].getRank() > Card.QUEEN) {
             foreach (Card c in onePairList) {
                 sortedCards.Remove(c);
             }
             if (HandEvaluator.getEvalueCard(sortedCards) != null) {
                 return onePairList;
-            } else if (onePairList[0].getRank() == 12) {
+            } else if (onePairList[0].getRank() == Card.DEUCE) {
                 onePairList.Clear();
                 return onePairList;
             } else {
@@ -485,12 +485,12 @@ public class BotExecutes : BotUtils {
     }
 
     /// <summary>
-    /// Answers a single. Rank 12 singles are tried first, then bombs against a rank 12 single, then
+    /// Answers a single. Deuce singles are tried first, then bombs against a deuce single, then
     /// a single from leftovers with all combinations stripped out.
     /// </summary>
     public static List<Card> highCardExecute(List<Card> sortedCards, SimpleCard[] simpleCards, int aggression, Player oldPlayer, Player actor) {
         int cardCount = sortedCards.Count;
-        if (aggression >= 150 && simpleCards[0].getRank() == 12) {
+        if (aggression >= 150 && simpleCards[0].getRank() == Card.DEUCE) {
             int cardLength = 0;
             if (oldPlayer) cardLength = oldPlayer.getCardList().Count;
             BotUtils.getHighCard(sortedCards, simpleCards[0].getRank(), simpleCards[0].getSuit(), aggression, cardLength, null);
@@ -498,17 +498,17 @@ public class BotExecutes : BotUtils {
         Card biggestCard = null;
         List<Card> normalCards = new List<Card>();
         foreach (Card c in sortedCards) {
-            if (c.getRank() == 12) {
+            if (c.getRank() == Card.DEUCE) {
                 biggestCard = c;
             } else {
                 normalCards.Add(c);
             }
         }
-        // The rank 12 single is spent only when two cards remain, or when the other cards still
+        // The deuce single is spent only when two cards remain, or when the other cards still
         // form at least a pair-type play, and only if it beats the card to beat.
         if (biggestCard != null) {
             EvalueResult er = HandEvaluator.getEvalueCard(normalCards);
-            if (cardCount == 2 || (er != null && er.getHandValueType() >= 1)) {
+            if (cardCount == 2 || (er != null && er.getHandValueType() >= HandValueType.ONE_PAIR)) {
                 if (biggestCard.getRank() > simpleCards[0].getRank() || (biggestCard.getRank() == simpleCards[0].getRank() && biggestCard.getSuit() > simpleCards[0].getSuit())) {
                     normalCards.Clear();
                     normalCards.Add(biggestCard);
@@ -520,7 +520,7 @@ public class BotExecutes : BotUtils {
         List<Card> tempSortedCards = new List<Card>(sortedCards);
         List<Card> fourOfKindList = BotUtils.getOnOfKind(sortedCards, -1, -1, 4, aggression, false);
         List<Card> fourPairs = BotUtils.findStraightTwoPair(sortedCards, -1, -1, 3, aggression);
-        bool deuceCard = (simpleCards[0].getRank() == 12);
+        bool deuceCard = (simpleCards[0].getRank() == Card.DEUCE);
         if (deuceCard) {
             if (fourOfKindList.Count > 0) {
                 if (oldPlayer && oldPlayer.getCardList().Count > 0) {
@@ -536,8 +536,8 @@ public class BotExecutes : BotUtils {
                 return fourPairs;
             }
         }
-        // A four of a kind that contains rank 12 is left in the pool of singles.
-        if (!BotUtils.hasCardRank(fourOfKindList, 12)) {
+        // A four of a kind that contains deuces is left in the pool of singles.
+        if (!BotUtils.hasCardRank(fourOfKindList, Card.DEUCE)) {
             foreach (Card c in fourOfKindList) {
                 sortedCards.Remove(c);
             }
@@ -587,8 +587,8 @@ public class BotExecutes : BotUtils {
 			}
 			 Card tmpCard=randomCard[0];
 			randomCard = BotUtils.getHighCard(sortedCards, simpleCards[0].getRank(), simpleCards[0].getSuit(), aggression, cardLength2, actor);
-			// With chance 0.4, the bot passes instead of matching the same rank above 9.
-			if (randomCard.Count > 0 && simpleCards[0].getRank() == randomCard[0].getRank() && randomCard[0].getRank() > 9 
+			// With chance 0.4, the bot passes instead of matching the same rank above queen.
+			if (randomCard.Count > 0 && simpleCards[0].getRank() == randomCard[0].getRank() && randomCard[0].getRank() > Card.QUEEN 
 					&& UnityEngine.Random.value < 0.4f) {
 				return new List<Card>();
 			}

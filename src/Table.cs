@@ -280,7 +280,7 @@ public class Table : BaseTable
                 if(c.getRank() >= Card.KING && !deuceArea)
                 {
                     deuceArea = true;
-                    if(UnityEngine.Random.value < 50f / 100f)
+                    if(UnityEngine.Random.value < 0.5f)
                     {
                         return actor.generateCardList(evalueResult, hasFocusPlayer);
                     }
@@ -306,17 +306,17 @@ public class Table : BaseTable
 		// Throws on an empty list; callers pass only a non-empty play.
 		Card p = cardList[size - 1];
 		int type = e.getHandValueType();
-		if(type == 0 && p.getRank() == Card.DEUCE)
+		if(type == HandValueType.HIGH_CARD && p.getRank() == Card.DEUCE)
 		{
 			BaseTable.isDeuce = true;
 		}
 
-		// Type 5 with six cards, e.g. three consecutive pairs, sets the three-pair straight flag.
-		if(type == 5 && size == 6)
+		// Three consecutive pairs (six cards) set the three-pair straight flag.
+		if(type == HandValueType.STRAIGHT_TWO_PAIR && size == 6)
 		{
 			BaseTable.is3Straight = true;
 		}
-        if (type == 3)
+        if (type == HandValueType.FOUR_OF_A_KIND)
         {
             BaseTable.is4Kind = true;
         }
@@ -411,7 +411,7 @@ public class Table : BaseTable
 			hasTurnPlayers.Remove(this.actor);
 			listWinner.Add(this.actor);
 			// Finish order sets the score: first out 3, second 2, third 1.
-			int winScore = 4 - listWinner.Count;
+			int winScore = MAX_SCORE - listWinner.Count;
 			if(listWinner.Count == 1 && !listWinner[0].isBot)
 			{
 				sovanNhat ++;
@@ -519,9 +519,9 @@ public class Table : BaseTable
         {
             if (evalueResult != null)
             {
-                if ((evalueResult.getHandValueType() == 0 && evalueResult.getSimpleCards()[0].getRank() == Card.DEUCE)
-                    || (evalueResult.getHandValueType() == 1 && evalueResult.getSimpleCards()[0].getRank() == Card.DEUCE)
-                    || evalueResult.getHandValueType() == 5)
+                if ((evalueResult.getHandValueType() == HandValueType.HIGH_CARD && evalueResult.getSimpleCards()[0].getRank() == Card.DEUCE)
+                    || (evalueResult.getHandValueType() == HandValueType.ONE_PAIR && evalueResult.getSimpleCards()[0].getRank() == Card.DEUCE)
+                    || evalueResult.getHandValueType() == HandValueType.STRAIGHT_TWO_PAIR)
                 {
                     //for deuce 
                     List<Card> cardsList = actor.getCardListDeep();

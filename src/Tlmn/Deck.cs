@@ -24,8 +24,8 @@ namespace Tlmn {
 		public Deck(Table table) {
 			cards = new Card[NO_OF_CARDS];
 			int i = 0;
-			for (int suit = 3; suit >= 0; suit--) {
-				for (int rank = 12; rank >= 0; rank--) {
+			for (int suit = Card.HEARTS; suit >= Card.SPADES; suit--) {
+				for (int rank = Card.DEUCE; rank >= Card.THREE; rank--) {
 					Card card = (Card)GameObject.Instantiate (table.CardPref, Vector3.zero, Quaternion.identity);
 					card.init(table.potObject.transform, suit, rank);
 					cards[i++] = card;

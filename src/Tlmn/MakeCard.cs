@@ -53,19 +53,19 @@ namespace Tlmn {
 			
 			string tencach = "card-";
 			string chu = "d";
-			// Suits 2 and 3 use the "o" letter in the number sprite names. Suits 0 and 1 keep "d".
+			// Diamonds and hearts use the "o" letter in the number sprite names. Spades and clubs keep "d".
 			switch(suit){
-				case 0:
+				case BaseCard.SPADES:
 				tencach = tencach+ "bich";
 				break;
-				case 1:
+				case BaseCard.CLUBS:
 				tencach = tencach+ "tep";
 				break;
-				case 2:
+				case BaseCard.DIAMONDS:
 				tencach = tencach+ "ro";
 				 chu = "o";
 				break;
-				case 3:
+				case BaseCard.HEARTS:
 				tencach = tencach+ "co";
 				chu = "o";
 				break;
@@ -77,43 +77,43 @@ namespace Tlmn {
 			
 			switch(rank){
 				
-				case 12:
+				case BaseCard.DEUCE:
 					so = "2";
 				break;
-				case 11:
+				case BaseCard.ACE:
 					so = "A";
 				break;
-				case 10:
+				case BaseCard.KING:
 					so = "K";
 				break;
-				case 9:
+				case BaseCard.QUEEN:
 					so = "Q";
 				break;
-				case 8:
+				case BaseCard.JACK:
 					so = "J";
 				break;
-				case 7:
+				case BaseCard.TEN:
 					so = "10";
 				break;
-				case 6:
+				case BaseCard.NINE:
 					so = "9";
 				break;
-				case 5:
+				case BaseCard.EIGHT:
 					so = "8";
 				break;
-				case 4:
+				case BaseCard.SEVEN:
 					so = "7";
 				break;
-				case 3:
+				case BaseCard.SIX:
 					so = "6";
 				break;
-				case 2:
+				case BaseCard.FIVE:
 					so = "5";
 				break;
-				case 1:
+				case BaseCard.FOUR:
 					so = "4";
 				break;
-				case 0:
+				case BaseCard.THREE:
 					so = "3";
 				break;
 					
@@ -125,7 +125,7 @@ namespace Tlmn {
 			// Jack, queen and king (ranks 8 to 10) keep the picture sprite. Every other rank keeps
 			// the large suit sprite. The unused sprite is destroyed, which is why colorTint and
 			// updateDepth check both for null.
-			if(rank < 8 || rank ==12 || rank == 11){
+			if(rank < BaseCard.JACK || rank == BaseCard.DEUCE || rank == BaseCard.ACE){
 				NGUITools.Destroy(DauNguoi);
 				ChatTo.spriteName = tencach ;
 			}else{
