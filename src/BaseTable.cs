@@ -79,7 +79,7 @@ public class BaseTable : MonoBehaviour {
 			if (p.getCardList().Count > 0) {
 				hasTurnPlayers.Add(p);
 			} else if (!p.isBot){
-				finishGameObj.gameObject.SetActive(true);
+				finishGameObj.SetActive(true);
 				MainMenu.showBannerAd();
 			}
 			if (p.getNickName().Equals(actorName)) {
@@ -247,7 +247,7 @@ public class BaseTable : MonoBehaviour {
 			if (player.getCardList().Count > 0) {
 				hasTurnPlayers.Add(player);
 			} else if (!player.isBot){
-				finishGameObj.gameObject.SetActive(true);
+				finishGameObj.SetActive(true);
 				MainMenu.showBannerAd();
 			}
 			player.lockCards(true);

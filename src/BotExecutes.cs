@@ -160,8 +160,7 @@ public class BotExecutes : BotUtils {
             if (BotUtils.checkPlayerNext(actor)) {
                 list.Add(sortedCards[0]);
             } else {
-                int selectPos = 0;
-                selectPos = sortedCards.Count / 2;
+                int selectPos = sortedCards.Count / 2;
                 if (sortedCards.Count > 2) {
                         list.Add(sortedCards[selectPos]);
                 } else {
@@ -315,8 +314,7 @@ public class BotExecutes : BotUtils {
             }
             else
             {
-                int selectPos = 0;
-                selectPos = sortedCards.Count / 2;
+                int selectPos = sortedCards.Count / 2;
                 if (sortedCards.Count > 2) {
                         list.Add(sortedCards[selectPos]);
                 } else {
@@ -459,7 +457,7 @@ public class BotExecutes : BotUtils {
 
         // High aggression, or beating a deuce, takes any group found without weighing what it
         // costs the hand.
-        if (aggression > (100) || rank == Card.DEUCE) {
+        if (aggression > 100 || rank == Card.DEUCE) {
             if (onePairList.Count > 0) {
                 return onePairList;
             }

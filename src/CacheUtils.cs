@@ -152,10 +152,7 @@ public class CacheUtils
 			return null;
 		}
 		
-		EvalueResult e = new EvalueResult(cacheEvalue);
-		
-		
-		return e;
+		return new EvalueResult(cacheEvalue);
 	}
 	
 	private static string getPlayerInfo(Player p, int i){

@@ -51,9 +51,7 @@ public class EvalueResult
 		}
 		
 		// Throws on an empty card list, since there is no trailing '-' to remove.
-		string res = typeInfo + cardInfo.Substring(0, cardInfo.Length - 1);
-		
-		return res;
+		return typeInfo + cardInfo.Substring(0, cardInfo.Length - 1);
 	}
 	
 	public int getHandValueType(){

@@ -445,7 +445,7 @@ public class HandEvaluator {
 					// Resetting to zero lets a triple add its third card to a new pair, so a four
 					// of a kind counts as two pairs.
 					currentCount = 0;
-					result.AddRange(new List<Card>(pair));
+					result.AddRange(pair);
 					pair.Clear();
 				}
 			}else{

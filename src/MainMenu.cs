@@ -165,10 +165,7 @@ public class MainMenu : MonoBehaviour
             return false;
         }
 
-        String must = "back over";
-        bool ret = must.Contains(location);
-
-        return ret;
+        return "back over".Contains(location);
 
     }
     private bool ALWAY_SHOW_BANNER = false;
@@ -406,7 +403,6 @@ public class MainMenu : MonoBehaviour
     {
 
         string adId = SPConstant.BANNER_NHO;
-        adId = SPConstant.BANNER_NHO;
         if (bannerView == null)
         {
             // The banner is built once and kept in a static field, so its top or bottom position
@@ -489,7 +485,6 @@ public class MainMenu : MonoBehaviour
     {
 
         string adId = SPConstant.BANNER_TO;
-        adId = SPConstant.BANNER_TO;
         if (interstitial == null)
         {
             interstitial = new InterstitialAd(adId);

@@ -122,7 +122,6 @@ public class Player : MonoBehaviour
 			cardList.Add(cardo);
 		}
 		updateGrid();
-		updateGrid();
 	}
 	
 	public void afterSwitch() {

@@ -103,7 +103,7 @@ public class Table : BaseTable
 		instance = this;
 		totalLose = 0;
         setVolumeIcon();
-		deck = new global::Tlmn.Deck(this);
+		deck = new Deck(this);
 		potUIGrid = potObject.GetComponent<UIGrid>();
         // On resume each player's score is read from PlayerPrefs keyed by the player's name;
         // otherwise saved scores are wiped.
@@ -361,7 +361,7 @@ public class Table : BaseTable
 			for(int i = 0; i < potList.Count; i++)
 			{
 				Transform t = potList[i];
-				t.GetComponent<global::Tlmn.Card>().reset();
+				t.GetComponent<Card>().reset();
 				t.gameObject.SetActive(false);
 			}
 			List<Transform> potTempList = potTempUIGrid.GetChildList();
@@ -370,13 +370,13 @@ public class Table : BaseTable
             for (int i = 0; i < potTempList.Count; i++)
 			{
 				Transform t = potTempList[i];
-				t.GetComponent<global::Tlmn.Card>().setDepth(1);
-                t.GetComponent<global::Tlmn.Card>().colorTint(Color.gray);
+				t.GetComponent<Card>().setDepth(1);
+                t.GetComponent<Card>().colorTint(Color.gray);
                 potUIGrid.AddChild(t);
 			}
 
             yield return new WaitForSeconds(0.15f);
-			foreach(global::Tlmn.Card card in cardToPlayList)
+			foreach(Card card in cardToPlayList)
 			{
 				card.gameObject.SetActive(true);
                 card.showCard(true);
@@ -427,7 +427,7 @@ public class Table : BaseTable
             // fast-forward them.
             if (hasTurnPlayers.Count > 1 && !actor.isBot)
 			{
-				finishGameObj.gameObject.SetActive(true);
+				finishGameObj.SetActive(true);
                 MainMenu.showBannerAd();
 			}
 			base.StartCoroutine(this.actor.win(winScore));
@@ -602,7 +602,7 @@ public class Table : BaseTable
 			Player endUser = hasTurnPlayers[0];
 			Player bfEndUser = listWinner[listWinner.Count - 1];
 			int totalPenalty = 0;
-			if((endUser.getCardList()).Count > 0)
+			if(endUser.getCardList().Count > 0)
 			{
 				totalPenalty = BotUtils.checkLeftoverPenalty(endUser.getCardList());
 
@@ -769,7 +769,7 @@ public class Table : BaseTable
         potTempUIGrid.transform.localScale = SPConstant.GRID_SCALE_1;
         updateScoreBoard();
         scoreBoard.SetActive(true);
-        finishGameObj.gameObject.SetActive(false);
+        finishGameObj.SetActive(false);
 		this.deck.shuffle();
         CacheUtils.plusTotalPlayed();
         Player firstWin = listWinner.Count > 0 ? listWinner[0] : null;
@@ -887,10 +887,10 @@ public class Table : BaseTable
 
         potUIGrid.onCustomSort = this.Compare;
 		potUIGrid.onReposition = this.OnReposition1;
-		potUIGrid.sorting = global::UIGrid.Sorting.Custom;
+		potUIGrid.sorting = UIGrid.Sorting.Custom;
 		potTempUIGrid.onCustomSort = this.Compare;
 		potTempUIGrid.onReposition = this.OnReposition2;
-        potTempUIGrid.sorting = global::UIGrid.Sorting.Custom;
+        potTempUIGrid.sorting = UIGrid.Sorting.Custom;
         MainMenu.actionUtils("dealcard");
 
         bool hasCardOnResume = false;
@@ -997,7 +997,7 @@ public class Table : BaseTable
         }
         else if (actor != null && !actor.isBot )
         {
-            enableActButton(true, isLoadcached ? true : false  ); // neu door la pass thi ko cho an
+            enableActButton(true, isLoadcached); // neu door la pass thi ko cho an
         }
         else
         {
@@ -1062,7 +1062,7 @@ public class Table : BaseTable
 		{
 			// Play is enabled only while the selection beats, or may lead against, the current
 			// pot.
-			this.playButton.isEnabled =  HandEvaluator.checkValid(cardToPlayList, evalueResult) ? true : false;
+			this.playButton.isEnabled =  HandEvaluator.checkValid(cardToPlayList, evalueResult);
         }
   
     }
@@ -1072,7 +1072,7 @@ public class Table : BaseTable
         this.cardToPlayList.Remove(card);
         if (this.playButton != null)
         {
-            this.playButton.isEnabled = HandEvaluator.checkValid(cardToPlayList, evalueResult) ? true : false;
+            this.playButton.isEnabled = HandEvaluator.checkValid(cardToPlayList, evalueResult);
         }
     }
 
@@ -1089,8 +1089,8 @@ public class Table : BaseTable
     public int Compare(Transform a, Transform b)
     {
         CardCompare compare = new CardCompare();
-        Card card1 = a.GetComponent<global::Tlmn.Card>();
-        Card card2 = b.GetComponent<global::Tlmn.Card>();
+        Card card1 = a.GetComponent<Card>();
+        Card card2 = b.GetComponent<Card>();
         return compare.Compare(card1, card2);
     }
 
@@ -1132,7 +1132,7 @@ public class Table : BaseTable
 	{
 		// Near-zero think time makes the remaining bots finish fast.
 		BotThinkingTime = 0.001f;
-		finishGameObj.gameObject.SetActive(false);
+		finishGameObj.SetActive(false);
 	} 
 	/// <summary>
 	/// padDepth 100 keeps the current play above the greyed previous plays at depth 0 and up.
@@ -1145,7 +1145,7 @@ public class Table : BaseTable
 		for(int i = 0; i < list.Count; i ++)
 		{
 			Transform t = list[i];
-			Card card = t.GetComponent<global::Tlmn.Card>();
+			Card card = t.GetComponent<Card>();
 			if(padDepth == 100)
 			{
                 card.gameObject.SetActive(true);

@@ -21,7 +21,7 @@ public class TopPlayer
         }
         // A selection-style swap sort in descending order of score. Ties are not kept in seat
         // order.
-        for (int i = 0; i < (3); i++)
+        for (int i = 0; i < 3; i++)
         {
             for (int j = i + 1; j < 4; j++)
             {
@@ -67,9 +67,7 @@ public class TopPlayer
     public static int topMorechicken()
     {
         List<Player> data = TopPlayer.listTopPlayer();
-        int at = data[0].score;
-        int bot = at - data[3].score;
-        return bot;
+        return data[0].score - data[3].score;
     }
 
     /// <summary>

@@ -71,7 +71,7 @@ namespace Tlmn {
 		/// </summary>
 		public static int GetRankBySymbol(string symbol) {
 			for (int i = 0; i < BaseCard.RANK_SYMBOLS.Length; i++) {
-				if(BaseCard.RANK_SYMBOLS[i].ToString().Equals(symbol)) {
+				if(BaseCard.RANK_SYMBOLS[i].Equals(symbol)) {
 					return i;
 				}
 			}
@@ -121,8 +121,7 @@ namespace Tlmn {
 		}
 
 		public string toStringNumber() {
-			string semphore = rank + "-" + suit;
-			return semphore;
+			return rank + "-" + suit;
 		}
 
 		/// <summary>

@@ -34,7 +34,7 @@ namespace Tlmn {
 		
 		public void updateDepth(){
 			
-			int depth = (int)gameObject.GetComponent<UISprite>().depth ;
+			int depth = gameObject.GetComponent<UISprite>().depth ;
 			
 			ChatBe.GetComponent<UISprite>().depth = depth;
 			So.GetComponent<UISprite>().depth = depth;
