@@ -142,7 +142,7 @@ public class MainMenu : MonoBehaviour
     {
         Application.OpenURL(MainMenu.getUrlUpdate());
     }
-    private static bool firstShowInterstitialaAd = false;
+    private static bool firstShowInterstitialAd = false;
     private static int countToShowInterstitialAd = 0;
     public void closeUpdate()
     {
@@ -168,7 +168,7 @@ public class MainMenu : MonoBehaviour
         return "back over".Contains(location);
 
     }
-    private bool ALWAY_SHOW_BANNER = false;
+    private bool ALWAYS_SHOW_BANNER = false;
     public static string getPackageNameAndroid()
     {
         return PACKAGE_NAME;
