@@ -78,7 +78,7 @@ public class ScoringAndCacheStringTests
     [InlineData("2s,2c,2h,6s,6c,6d,6h,9s", 7)]
     [InlineData("2d,Ks,Kc,Kd", 2)]
     [InlineData("3s,5c", 0)]
-    public void CheckBunderShitChargesDeucesAndFourOfAKind(string hand, int penalty)
+    public void CheckLeftoverPenaltyChargesDeucesAndFourOfAKind(string hand, int penalty)
     {
         Assert.Equal(penalty, BotUtils.checkLeftoverPenalty(Make.Cards(hand)));
     }
@@ -107,7 +107,7 @@ public class MenuSettingTests : PrefsTest
     [InlineData("quit", false)]
     [InlineData("win", false)]
     [InlineData(null, false)]
-    public void AllowAbmobOnlyForBackAndGameOver(string location, bool allowed)
+    public void AllowAdmobOnlyForBackAndGameOver(string location, bool allowed)
     {
         Assert.Equal(allowed, MainMenu.allowAdmob(location));
     }
